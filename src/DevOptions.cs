@@ -1,0 +1,98 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for the developer panels. Subclasses set dispName and updateGUIDelegate, and nothing draws
+/// until both showing is true and the delegate is set.
+/// </summary>
+public class BaseDOController : MonoBehaviour
+{
+	protected delegate void UpdateGUIDelegate();
+	
+	protected bool showing = false;
+	
+	protected Rect screenRect;
+	
+	protected UpdateGUIDelegate updateGUIDelegate;
+	
+	protected string dispName = string.Empty;
+	public string GetName()
+	{
+		return dispName;
+	}
+	
+	/// <summary>
+	/// OnShow runs only when the panel is being shown, not when it is hidden.
+	/// </summary>
+	public void SetShowing(bool val)
+	{
+		showing = val;
+		if(showing)
+		{
+			OnShow();
+		}
+	}
+	
+	protected virtual void OnShow()
+	{
+		
+	}
+	
+	/// <summary>
+	/// The panel area is sized from the screen once, at Awake, and is not updated on a later
+	/// resize.
+	/// </summary>
+	protected void Awake()
+	{
+		screenRect = new Rect();
+		screenRect.width = Screen.width;
+		screenRect.height = Screen.height;
+	}
+	
+	private void OnGUI()
+	{
+		if(showing && updateGUIDelegate != null)
+		{
+			updateGUIDelegate();
+		}
+	}
+	
+}
+
+
+public class DevOptions : BaseDOController {
+	
+	protected string messages = string.Empty;
+	
+	protected void Start()
+	{
+		dispName = "Reset Stuff";
+		updateGUIDelegate = new UpdateGUIDelegate(UpdateGUIShow);
+	}
+	
+	protected void Update()
+	{
+		
+	}
+	
+	protected void UpdateGUIShow()
+	{
+		GUILayout.BeginArea(screenRect);
+		GUILayout.BeginVertical();
+		
+		GUILayout.Label(messages);
+		GUILayout.BeginHorizontal();
+		// Progression is reset before PlayerPrefs are wiped, so whatever that reset writes to
+		// PlayerPrefs is deleted as well.
+		if(GUILayout.Button("Reset Everything"))
+		{
+			PlayerMetaData.ResetLevelProgression(true);
+			PlayerPrefs.DeleteAll();
+		}
+		GUILayout.EndHorizontal();
+		
+		
+		GUILayout.FlexibleSpace();
+		GUILayout.EndVertical();
+		GUILayout.EndArea();
+	}
+}
