@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string persistentDataPath => PlayerPrefs.Folder;
+		/// <summary>The folder that holds Resources/, as Assets/ does in the editor.</summary>
+		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
 		/// <summary>The scene changes at the end of the frame, as in the player.</summary>
 		public static void LoadLevel(string name)

@@ -1,0 +1,77 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The start: registers the scenes, opens the first one, then runs typed commands and prints
+/// what the game shows. Type "help" for the commands.
+/// </summary>
+public static class Program
+{
+	const float Frame = 1f / 30f;
+
+	public static void Main()
+	{
+		Scenes.RegisterAll();
+		Host.LoadScene(Scenes.First);
+		Host.Frame(Frame);
+		Console.WriteLine("Scene: " + Application.loadedLevelName + "  (type help)");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (line.Trim() == "quit") break;
+			try { Run(line); }
+			catch (Exception e) { Console.WriteLine("! " + e.Message); }
+		}
+	}
+
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	/// <summary>Runs one command; the tests drive the game with the same commands.</summary>
+	public static void Run(string line)
+	{
+		string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#")) return;
+		switch (a[0])
+		{
+			case "help":
+				Console.WriteLine("key <Key> | keydown <Key> | keyup <Key> | axis <name> <value> | touch <id> <x> <y> <began|moved|ended>\n" +
+					"click <object> | event <object> <OnClick|OnPress|OnDrag|OnDrop> | goto <scene> [tap|notap] | load <scene>\n" +
+					"run <frames> | wait <seconds> | state | quit");
+				break;
+			case "key": Host.PressKey(Key(a[1])); Host.Frame(Frame); Host.ReleaseKey(Key(a[1])); Host.Frame(Frame); break;
+			case "keydown": Host.PressKey(Key(a[1])); break;
+			case "keyup": Host.ReleaseKey(Key(a[1])); break;
+			case "axis": Host.SetAxis(a[1], F(a[2])); break;
+			case "touch": Host.Touch(int.Parse(a[1]), new Vector2(F(a[2]), F(a[3])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[4], true)); Host.Frame(Frame); break;
+			case "click": Event(a[1], "OnClick"); break;
+			case "event": Event(a[1], a[2]); break;
+			case "goto": SceneLoaderController.LoadScene(a[1], true, a.Length < 3 || a[2] != "notap"); Host.Frame(Frame); break;
+			case "load": Host.LoadScene(a[1]); Host.Frame(Frame); break;
+			case "run": Host.RunFrames(int.Parse(a[1]), Frame); break;
+			case "wait": Host.RunSeconds(F(a[1]), Frame); break;
+			case "state": Console.WriteLine(State()); break;
+			default: Console.WriteLine("? " + a[0]); break;
+		}
+	}
+
+	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+
+	static void Event(string objectName, string eventName)
+	{
+		GameObject go = GameObject.Find(objectName);
+		if (go == null) { Console.WriteLine("no active object " + objectName); return; }
+		Host.SendNGUI(go, eventName, eventName == "OnPress" ? (object)true : null);
+		Host.Frame(Frame);
+	}
+
+	/// <summary>The scene's name, its visible labels and its bars.</summary>
+	public static string State()
+	{
+		string s = "Scene: " + Application.loadedLevelName;
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) s += "\n  " + l.name + ": " + l.text;
+		foreach (UISprite b in UnityEngine.Object.FindObjectsOfType<UISprite>()) s += "\n  " + b.name + ": " + b.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+		return s;
+	}
+}
