@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public class CrystalController : MonoBehaviour {
     public enum CRYSTALTYPE {
         NORMAL = 0,
+        CONVERTING = 0,
         EXITMODE = 1
     }
     

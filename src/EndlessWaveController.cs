@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using GlobalConst;
+using static GlobalConst;
 
 /// <summary>
 /// Repeats waves without end. Each cleared wave is replaced by a generated one with more enemies

@@ -161,7 +161,7 @@ public class LivingObjectController : MonoBehaviour {
 	/// For example, 20 physical against defP 5 with a mod of 1.5 gives ceil(15*1.5) = 23. UNTYPED
 	/// damage skips both steps.
 	/// </summary>
-	public int Damage(int damage, Vector3 direction, AtkEffects[] effects, Attack.ATKTYPE atkType, bool fromPlayer = false) {
+	public int Damage(int damage, Vector3 direction, AtkEffects[] effects, Attack.ATKTYPE atkType = Attack.ATKTYPE.UNTYPED, bool fromPlayer = false) {
 		int dmg = damage;
 		switch(atkType) {
 		case Attack.ATKTYPE.PHYSICAL:

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalConst;
+using static GlobalConst;
 
 public class WaveController:BaseWaveController
 {
