@@ -386,7 +386,8 @@ namespace UnityEngine
 			if (type.GetCustomAttribute<SerializableAttribute>() != null && !(v is Delegate))
 			{
 				if (map.TryGetValue(v, out object done)) return done;
-				object n = Activator.CreateInstance(type, true);
+				object n = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				map[v] = n;
 				CopyFields(v, n, map);
 				return n;
