@@ -19,15 +19,13 @@ public class GUITextObj
 	public Material TextMaterial { get { return material; } set { material = value ?? new Material(); } }
 
 	public Font Font { get; private set; }
-	/// <summary>A UnityEngine.TextAlignment value.</summary>
-	public Enum Alignment { get; private set; }
-	/// <summary>A UnityEngine.TextAnchor value.</summary>
-	public Enum Anchor { get; private set; }
+	public TextAlignment Alignment { get; private set; }
+	public TextAnchor Anchor { get; private set; }
 	public float LineSpacing { get; private set; }
 	public float CharacterSize { get; private set; }
 
-	/// <summary>Font (null for the default), alignment (TextAlignment), anchor (TextAnchor), line spacing, character size.</summary>
-	public void SetFormat(Font font, Enum alignment, Enum anchor, float lineSpacing, float characterSize)
+	/// <summary>Font (null for the default), alignment, anchor, line spacing, character size.</summary>
+	public void SetFormat(Font font, TextAlignment alignment, TextAnchor anchor, float lineSpacing, float characterSize)
 	{
 		Font = font; Alignment = alignment; Anchor = anchor; LineSpacing = lineSpacing; CharacterSize = characterSize;
 	}
