@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class GUITextObj
 {
-	Material material = new Material();
+	Material material = new Material((Shader)null);
 
 	public GUITextObj(int layer) { Layer = layer; }
 
@@ -16,7 +16,7 @@ public class GUITextObj
 	public float GUIDepth { get; set; }
 	public bool Enabled { get; set; }
 	/// <summary>The material the text is drawn with; null sets a plain default one.</summary>
-	public Material TextMaterial { get { return material; } set { material = value ?? new Material(); } }
+	public Material TextMaterial { get { return material; } set { material = value ?? new Material((Shader)null); } }
 
 	public Font Font { get; private set; }
 	public TextAlignment Alignment { get; private set; }

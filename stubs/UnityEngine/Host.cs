@@ -85,6 +85,7 @@ namespace UnityEngine
 		public static void Frame(float dt)
 		{
 			Time.BeginFrame(dt);
+			foreach (MonoBehaviour b in Live()) StartIfNeeded(b);
 			if (Time.timeScale > 0f)
 			{
 				fixedAccumulator += Time.deltaTime;
@@ -102,11 +103,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Live()) Call(b, "Update");
 			foreach (MonoBehaviour b in LiveAll()) RunInvokes(b);
 			foreach (MonoBehaviour b in LiveAll()) foreach (Coroutine co in b.coroutines.ToList()) Step(co);
+			FrameStep?.Invoke();
 			foreach (MonoBehaviour b in Live()) Call(b, "LateUpdate");
 			GuiFrame?.Invoke();
 			EndOfFrame();
 			Input.EndFrame();
 		}
+		/// <summary>Engine systems (NavMeshAgent, Animation) step here, after Update and coroutines.</summary>
+		public static event Action FrameStep;
 		/// <summary>Physics stand-ins step here, once per fixed step.</summary>
 		public static event Action PhysicsStep;
 		/// <summary>The IMGUI stand-in runs OnGUI here.</summary>

@@ -1,32 +1,22 @@
 // Stand-in for Unity's NavMeshAgent: no navigation mesh; the agent walks a straight line on the
 // horizontal plane at its height toward its destination at its speed, once per frame. Also the
-// per-frame hook (Host.FrameStep) that steps agents and legacy Animation components.
+// per-frame step (from Host.FrameStep) of agents and legacy Animation components.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public static partial class Host
-	{
-		/// <summary>Engine systems that run once per frame after Update and coroutines, before LateUpdate
-		/// (NavMeshAgent movement, then legacy Animation). Frame() raises it.</summary>
-		public static event Action FrameStep;
-	}
-
-	/// <summary>Runs the per-frame engine systems: from Host.FrameStep, or, while Frame() does not raise it,
-	/// from Host.GuiFrame (after LateUpdate).</summary>
+	/// <summary>Runs the per-frame engine systems from Host.FrameStep.</summary>
 	internal static class EngineFrame
 	{
-		static int steppedFrame = -1;
 		internal static readonly List<NavMeshAgent> agents = new List<NavMeshAgent>();
 		internal static readonly List<Animation> animations = new List<Animation>();
 
 		static EngineFrame()
 		{
 			Host.FrameStep += Step;
-			Host.GuiFrame += () => { if (steppedFrame != Time.frameCount) Step(); };
-			Host.ResetExtras += () => { agents.Clear(); animations.Clear(); steppedFrame = -1; };
+			Host.ResetExtras += () => { agents.Clear(); animations.Clear(); };
 		}
 		internal static void Add(NavMeshAgent a) { agents.Add(a); }
 		internal static void Add(Animation a) { animations.Add(a); }
@@ -35,7 +25,6 @@ namespace UnityEngine
 
 		static void Step()
 		{
-			steppedFrame = Time.frameCount;
 			agents.RemoveAll(Gone);
 			animations.RemoveAll(Gone);
 			foreach (NavMeshAgent a in agents.ToList()) if (Live(a)) a.Step(Time.deltaTime);
