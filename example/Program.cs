@@ -37,7 +37,8 @@ public static class Program
 		{
 			case "help":
 				Console.WriteLine("key <Key> | keydown <Key> | keyup <Key> | axis <name> <value> | touch <id> <x> <y> <began|moved|ended>\n" +
-					"click <object> | event <object> <OnClick|OnPress|OnDrag|OnDrop> | goto <scene> [tap|notap] | load <scene>\n" +
+					"click <object> | event <object> <OnClick|OnPress|OnDrag|OnDrop> | gui <button label> | type <field> <text>\n" +
+					"lang <language> | goto <scene> [tap|notap] | load <scene>\n" +
 					"run <frames> | wait <seconds> | state | quit");
 				break;
 			case "key": Host.PressKey(Key(a[1])); Host.Frame(Frame); Host.ReleaseKey(Key(a[1])); Host.Frame(Frame); break;
@@ -47,6 +48,9 @@ public static class Program
 			case "touch": Host.Touch(int.Parse(a[1]), new Vector2(F(a[2]), F(a[3])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[4], true)); Host.Frame(Frame); break;
 			case "click": Event(a[1], "OnClick"); break;
 			case "event": Event(a[1], a[2]); break;
+			case "gui": Host.ClickGUI(string.Join(" ", a.Skip(1))); Host.Frame(Frame); break;
+			case "type": Host.TypeGUI(a[1], string.Join(" ", a.Skip(2))); Host.Frame(Frame); break;
+			case "lang": I2.Loc.LocalizationManager.CurrentLanguage = a[1]; Host.Frame(Frame); break;
 			case "goto": SceneLoaderController.LoadScene(a[1], true, a.Length < 3 || a[2] != "notap"); Host.Frame(Frame); break;
 			case "load": Host.LoadScene(a[1]); Host.Frame(Frame); break;
 			case "run": Host.RunFrames(int.Parse(a[1]), Frame); break;
@@ -66,12 +70,18 @@ public static class Program
 		Host.Frame(Frame);
 	}
 
-	/// <summary>The scene's name, its visible labels and its bars.</summary>
+	/// <summary>What the game shows: the scene's name, labels, bars, texts and panels.</summary>
 	public static string State()
 	{
-		string s = "Scene: " + Application.loadedLevelName;
+		string s = "Scene: " + Application.loadedLevelName + (Time.timeScale != 1f ? "  (time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "");
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) s += "\n  " + l.name + ": " + l.text;
 		foreach (UISprite b in UnityEngine.Object.FindObjectsOfType<UISprite>()) s += "\n  " + b.name + ": " + b.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+		foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()) s += "\n  " + t.name + ": " + t.text;
+		foreach (GUITextMgr m in UnityEngine.Object.FindObjectsOfType<GUITextMgr>())
+			foreach (GUITextObj t in m.Texts.Where(t => t.Enabled)) s += "\n  text: " + t.Text;
+		foreach (HUDText h in UnityEngine.Object.FindObjectsOfType<HUDText>())
+			foreach (HUDText.Entry e in h.entries) s += "\n  " + h.name + " shows " + e.text;
+		foreach (string g in Host.GUILabels) s += "\n  gui " + g;
 		return s;
 	}
 }

@@ -13,7 +13,21 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("Title", Title);
 		Host.RegisterScene("SceneLoader", SceneLoader);
+		RegisterLevelScenes();
+		RegisterTownScenes();
+		RegisterEndlessScenes();
+		RegisterGridScenes();
+		RegisterExtraScenes();
 	}
+
+	// Each area's scenes are in a file of its own (Scenes.Level.cs, Scenes.Town.cs, ...).
+	static partial void RegisterLevelScenes();
+	static partial void RegisterTownScenes();
+	static partial void RegisterEndlessScenes();
+	static partial void RegisterGridScenes();
+	static partial void RegisterExtraScenes();
+	/// <summary>Objects that an area adds to the title scene.</summary>
+	static partial void TitleExtras(GameObject root);
 
 	/// <summary>A new object, under a parent when one is given.</summary>
 	public static GameObject Obj(string name, Transform parent = null)
@@ -34,6 +48,7 @@ public static partial class Scenes
 	static void Title()
 	{
 		Add<SaveManager>(Obj("SaveManager"));
+		TitleExtras(Obj("Title"));
 	}
 
 	static void SceneLoader()
