@@ -37,7 +37,8 @@ public static class Program
 		{
 			case "help":
 				Console.WriteLine("key <Key> | keydown <Key> | keyup <Key> | axis <name> <value> | touch <id> <x> <y> <began|moved|ended>\n" +
-					"click <object> | event <object> <OnClick|OnPress|OnDrag|OnDrop> | gui <button label> | type <field> <text>\n" +
+					"tap | click <object> | event <object> <OnClick|OnPress|OnDrag|OnDrop> | input <object> <text>\n" +
+					"gui <button label> | type <field> <text>\n" +
 					"lang <language> | goto <scene> [tap|notap] | load <scene>\n" +
 					"run <frames> | wait <seconds> | state | quit");
 				break;
@@ -46,7 +47,12 @@ public static class Program
 			case "keyup": Host.ReleaseKey(Key(a[1])); break;
 			case "axis": Host.SetAxis(a[1], F(a[2])); break;
 			case "touch": Host.Touch(int.Parse(a[1]), new Vector2(F(a[2]), F(a[3])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[4], true)); Host.Frame(Frame); break;
+			case "tap":
+				Host.SetMouse(0, true, new Vector3(Screen.width / 2f, Screen.height / 2f)); Host.Frame(Frame);
+				Host.SetMouse(0, false, new Vector3(Screen.width / 2f, Screen.height / 2f)); Host.Frame(Frame);
+				break;
 			case "click": Event(a[1], "OnClick"); break;
+			case "input": GameObject.Find(a[1]).GetComponent<UIInput>().value = string.Join(" ", a.Skip(2)); Host.Frame(Frame); break;
 			case "event": Event(a[1], a[2]); break;
 			case "gui": Host.ClickGUI(string.Join(" ", a.Skip(1))); Host.Frame(Frame); break;
 			case "type": Host.TypeGUI(a[1], string.Join(" ", a.Skip(2))); Host.Frame(Frame); break;
@@ -74,8 +80,8 @@ public static class Program
 	public static string State()
 	{
 		string s = "Scene: " + Application.loadedLevelName + (Time.timeScale != 1f ? "  (time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "");
-		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>()) s += "\n  " + l.name + ": " + l.text;
-		foreach (UISprite b in UnityEngine.Object.FindObjectsOfType<UISprite>()) s += "\n  " + b.name + ": " + b.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.isVisible)) s += "\n  " + l.name + ": " + l.text;
+		foreach (UISprite b in UnityEngine.Object.FindObjectsOfType<UISprite>().Where(b => b.isVisible)) s += "\n  " + b.name + ": " + b.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
 		foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()) s += "\n  " + t.name + ": " + t.text;
 		foreach (GUITextMgr m in UnityEngine.Object.FindObjectsOfType<GUITextMgr>())
 			foreach (GUITextObj t in m.Texts.Where(t => t.Enabled)) s += "\n  text: " + t.Text;

@@ -86,12 +86,16 @@ public class EndScreenController : MonoBehaviour {
 	public void OnContinue()
 	{
 		PlayerMetaData.SavePlayerData();
-		// Only a win runs the post-level step before returning to town; data is saved either way.
+		// A win runs the post-level step, which goes on to the next scene itself; otherwise back to
+		// town. Data is saved either way.
 		if(state == STATE.WIN)
 		{
 			PlayerMetaData.S_ContinuePostLevel();
 		}
-		PlayerMetaData.ReturnToTown();
+		else
+		{
+			PlayerMetaData.ReturnToTown();
+		}
 	}
 
 	public void OnRetry()

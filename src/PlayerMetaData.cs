@@ -73,8 +73,8 @@ public class PlayerMetaData {
 
     public static bool TryRemoveCoins(int val){
         CheckAndGenerateSingleton();
-        // This adds val rather than subtracting it, and it always reports success.
-        playerMetaData.coins += val;
+        if(playerMetaData.coins < val) return false;
+        playerMetaData.coins -= val;
         return true;
     }
     #endregion
@@ -215,7 +215,7 @@ public class PlayerMetaData {
     }
 
     public void UpdateFirebase(){
-        if(currLevel.levelScene == "inGameLv1" && PlayerPrefs.HasKey("PassTutorialFirebase")){
+        if(currLevel.levelScene == "inGameLv1" && !PlayerPrefs.HasKey("PassTutorialFirebase")){
             FirebaseAnalyticStatic.PassTutorial();
         }
         FirebaseAnalyticStatic.FinishLevel(currLevel.levelScene);
