@@ -1,0 +1,126 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class ProgressionTests
+{
+	static void EnterTown()
+	{
+		Play.Do("tap", "wait 3");
+		if (Play.Scene == "Town1Intro") Play.Do("click DialogNext", "click DialogNext", "wait 3");
+	}
+
+	[Fact]
+	public void FirstVisitShowsTheIntroOnlyOnce()
+	{
+		Play.Start();
+		Play.Do("tap", "wait 3");
+		Assert.Equal("Town1Intro", Play.Scene);
+		Play.Do("click DialogNext", "click DialogNext", "wait 3");
+		Assert.Equal("Town1", Play.Scene);
+
+		Play.Restart();
+		Play.Do("tap", "wait 3");
+		Assert.Equal("Town1", Play.Scene);
+	}
+
+	[Fact]
+	public void SkillUpgradeCostsCoinsAndHonoursLocksAndPurse()
+	{
+		Play.Start();
+		PlayerMetaData.AddCoins(25);
+		EnterTown();
+		Play.Do("click Skill_hp");
+		Assert.Equal("", Play.Label("SkillLevel"));
+
+		Play.Do("click Skill_special01", "click BuySkill");
+		Assert.Equal("15", Play.Label("Coins"));
+		Assert.Equal("1/5", Play.Label("SkillLevel"));
+		Assert.Equal(1, SkillProgression.GetSkillLvl("special01"));
+
+		Play.Do("click BuySkill");
+		Assert.Equal("15", Play.Label("Coins"));
+		Assert.Equal(1, SkillProgression.GetSkillLvl("special01"));
+	}
+
+	[Fact]
+	public void CloudSaveBringsProgressBackAfterLocalDataIsWiped()
+	{
+		Play.Start();
+		PlayerMetaData.AddCoins(40);
+		SkillProgression.SetSkillLevel("special01", 2);
+
+		PlayerPrefs.DeleteAll();
+		Play.Restart();
+		Assert.Equal(40, PlayerMetaData.GetCoins());
+		Assert.Equal(2, SkillProgression.GetSkillLvl("special01"));
+	}
+
+	[Fact]
+	public void ResetNeedsTheExactWordThenClearsProgress()
+	{
+		Play.Start();
+		PlayerMetaData.AddCoins(40);
+		PlayerMetaData.SavePlayerData();
+
+		Play.Do("input ResetInput reset", "click AcceptReset");
+		Assert.Equal("Please enter exactly to confirm.", Play.Label("ResetInputLabel"));
+		Assert.Equal(40, PlayerMetaData.GetCoins());
+
+		Play.Do("input ResetInput RESET", "click AcceptReset", "run 2");
+		Assert.Equal(0, SaveManager.instance.saveData.playerMetaSave.playerCoins);
+		Assert.False(PlayerPrefs.HasKey("playerCoins"));
+		Play.Restart();
+		Assert.Equal(0, PlayerMetaData.GetCoins());
+	}
+
+	[Fact]
+	public void WinningUnlocksOnlyFromTheFrontierAndStepsToTheNextTown()
+	{
+		Play.Start();
+		PlayerMetaData.S_StartLevel(0, 0);
+		PlayerMetaData.S_PingWinLevel();
+		Assert.Equal(1, PlayerMetaData.GetCurrLevelIdx());
+
+		PlayerMetaData.playerMetaData.StartLevel(0, 0);
+		PlayerMetaData.S_PingWinLevel();
+		Assert.Equal(1, PlayerMetaData.GetCurrLevelIdx());
+
+		PlayerMetaData.playerMetaData.StartLevel(0, 1);
+		PlayerMetaData.S_PingWinLevel();
+		Assert.Equal(1, PlayerMetaData.GetTownIdx());
+		Assert.Equal(0, PlayerMetaData.GetCurrLevelIdx());
+		Assert.Equal("Town2", PlayerMetaData.GetTownScene());
+	}
+
+	[Fact]
+	public void SkillsUnlockByPrerequisiteTownAndLevel()
+	{
+		Play.Start();
+		Assert.True(SkillProgression.IsSkillUnlocked("special01"));
+		Assert.False(SkillProgression.IsSkillUnlocked("hp"));
+		Assert.False(SkillProgression.IsSkillUnlocked("special02"));
+		SkillProgression.SetSkillLevel("special01", 1);
+		PlayerMetaData.playerMetaData.currLevelIdx = 3;
+		Assert.True(SkillProgression.IsSkillUnlocked("special02"));
+		Assert.Equal(5, SkillProgression.GetMaxSkillLvl("special02"));
+		Assert.Equal(0, SkillProgression.GetMaxSkillLvl("unknown"));
+	}
+
+	[Fact]
+	public void CustomIntegerDictionaryKeepsOneValueAKey()
+	{
+		CustomIntegerDictionary d = new PlayerMetaSave().intro_town;
+		Assert.True(d.Add("a", 1));
+		Assert.False(d.Add("a", 2));
+		Assert.Equal(1, d.Get("a"));
+		Assert.Equal(-1, d.Get("b"));
+		Assert.Equal(5, d.Get("b", 5));
+		Assert.True(d.ContainsKey("b"));
+		d.Set("a", 3);
+		Assert.Equal(new[] { "a", "b" }, d.Keys);
+		Assert.Equal(3, d.Get("a"));
+		Assert.True(d.Delete("a"));
+		Assert.False(d.Delete("a"));
+	}
+}
