@@ -44,12 +44,12 @@ public static class Program
 			case "key": Host.PressKey(Key(a[1])); Host.Frame(Frame); Host.ReleaseKey(Key(a[1])); Host.Frame(Frame); break;
 			case "keydown": Host.PressKey(Key(a[1])); break;
 			case "keyup": Host.ReleaseKey(Key(a[1])); break;
-			case "axis": Host.SetAxis(a[1], F(a[2])); break;
+			case "axis": Host.SetAxis(Words(a, 1, a.Length - 1), F(a[^1])); break;
 			case "touch": Host.Touch(int.Parse(a[1]), new Vector2(F(a[2]), F(a[3])), (TouchPhase)Enum.Parse(typeof(TouchPhase), a[4], true)); Host.Frame(Frame); break;
-			case "click": Event(a[1], "OnClick"); break;
-			case "event": Event(a[1], a[2]); break;
+			case "click": Event(Words(a, 1, a.Length), "OnClick"); break;
+			case "event": Event(Words(a, 1, a.Length - 1), a[^1]); break;
 			case "gui": Host.ClickGUI(string.Join(" ", a.Skip(1))); Host.Frame(Frame); break;
-			case "type": Host.TypeGUI(a[1], string.Join(" ", a.Skip(2))); Host.Frame(Frame); break;
+			case "type": { int k = FieldWords(a); Host.TypeGUI(Words(a, 1, k), Words(a, k, a.Length)); Host.Frame(Frame); break; }
 			case "lang": I2.Loc.LocalizationManager.CurrentLanguage = a[1]; Host.Frame(Frame); break;
 			case "goto": SceneLoaderController.LoadScene(a[1], true, a.Length < 3 || a[2] != "notap"); Host.Frame(Frame); break;
 			case "load": Host.LoadScene(a[1]); Host.Frame(Frame); break;
@@ -60,13 +60,23 @@ public static class Program
 		}
 	}
 
+	/// <summary>Words from..to-1 joined: object and axis names may hold spaces ("Bag 0", "Mouse X").</summary>
+	static string Words(string[] a, int from, int to) => string.Join(" ", a.Skip(from).Take(to - from));
+
+	/// <summary>End of the field's key in "type": the longest run of words naming a field shown ("Town Scene#2"), else one word.</summary>
+	static int FieldWords(string[] a)
+	{
+		for (int k = a.Length - 1; k > 2; k--) if (Host.GUIFields.ContainsKey(Words(a, 1, k))) return k;
+		return 2;
+	}
+
 	static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
 	static void Event(string objectName, string eventName)
 	{
 		GameObject go = GameObject.Find(objectName);
 		if (go == null) { Console.WriteLine("no active object " + objectName); return; }
-		Host.SendNGUI(go, eventName, eventName == "OnPress" ? (object)true : null);
+		Host.SendNGUI(go, eventName, eventName == "OnPress" ? (object)true : eventName == "OnDrag" ? Vector2.zero : null);
 		Host.Frame(Frame);
 	}
 
@@ -82,6 +92,7 @@ public static class Program
 		foreach (HUDText h in UnityEngine.Object.FindObjectsOfType<HUDText>())
 			foreach (HUDText.Entry e in h.entries) s += "\n  " + h.name + " shows " + e.text;
 		foreach (string g in Host.GUILabels) s += "\n  gui " + g;
+		if (Host.Sounds.Count > 0) s += "\n  sounds: " + string.Join(", ", Host.Sounds.Skip(Math.Max(0, Host.Sounds.Count - 5)));
 		return s;
 	}
 }

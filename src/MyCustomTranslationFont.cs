@@ -19,7 +19,7 @@ public class MyCustomTranslationFont : MonoBehaviour
 				return englishFont;
 			}
 
-			englishFont = Resources.Load("Arimo21") as UIFont;
+			englishFont = Resources.Load<UIFont>("Arimo21");
 
 			return englishFont;
 		}

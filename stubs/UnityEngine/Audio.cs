@@ -1,5 +1,6 @@
 // Stand-in for Unity's audio (AudioSource, AudioClip): no sound; each play is recorded in
-// Host.Sounds, and a source reads as playing for its clip's length.
+// Host.Sounds, and a source reads as playing for its clip's length. A source with playOnAwake and a
+// clip starts playing in the frame its object first comes alive.
 using System;
 using System.Collections.Generic;
 
@@ -35,7 +36,25 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
+		public bool playOnAwake = true;
 		[NonSerialized] float playingUntil = -1f;
+
+		static readonly List<AudioSource> waking = new List<AudioSource>();
+		static AudioSource()
+		{
+			Host.ResetExtras += () => waking.Clear();
+			Host.FrameStep += () =>
+			{
+				foreach (AudioSource s in waking.ToArray())
+				{
+					if (s.destroyed || s.gameObject == null || s.gameObject.destroyed || s.gameObject.isPrefab) { waking.Remove(s); continue; }
+					if (!s.isActiveAndEnabled) continue;
+					waking.Remove(s);
+					if (s.playOnAwake && s.clip != null) s.Play();
+				}
+			};
+		}
+		public AudioSource() { waking.Add(this); }
 
 		static string Name(AudioClip c) => c != null ? c.name : "(none)";
 		public void Play()

@@ -69,7 +69,7 @@ namespace UnityEngine
 		/// <summary>Clears every object, scene, input and timer, for a fresh start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.ToList()) go.destroyed = true;
+			foreach (GameObject go in objects.ToList()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); builders.Clear(); toDestroy.Clear(); pendingAwake.Clear(); Logs.Clear();
 			pendingScene = null; pendingAsync = null; building = 0; fixedAccumulator = 0f; buildingPrefab = false;
 			Time.Reset(); Input.Reset(); Application.loadedLevelName = string.Empty;
