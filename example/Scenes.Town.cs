@@ -25,7 +25,8 @@ public static partial class Scenes
 		Host.RegisterScene("PostLv1", () => Story("PostLv1", "The first wave is beaten.", "Back to town."));
 	}
 
-	static partial void TitleExtras(GameObject root)
+	/// <summary>The title's main menu: sign-in, tap to start, the reset dialog.</summary>
+	static void MainMenu(GameObject root)
 	{
 		GoogleService service = Add<GoogleService>(Obj("GoogleService", root.transform), g => g.MainMenu = true);
 		Add<DisableClick>(Obj("TapToStart", root.transform));

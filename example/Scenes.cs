@@ -48,7 +48,9 @@ public static partial class Scenes
 	static void Title()
 	{
 		Add<SaveManager>(Obj("SaveManager"));
-		TitleExtras(Obj("Title"));
+		GameObject root = Obj("Title");
+		MainMenu(root);
+		TitleExtras(root);
 	}
 
 	static void SceneLoader()
