@@ -24,8 +24,8 @@ public class BarUI : MonoBehaviour
 	// Quad - right
 	public GUIQuadObj rightBar;
 
-	// LivingObjectController contains bar value.
-	public LivingObjectController barData;
+	// Health contains bar value.
+	public Health barData;
 
 
 	// ObserveRegenBarValue or not.
@@ -58,6 +58,7 @@ public class BarUI : MonoBehaviour
 	{
 		if (observeRegenBar)
 		{
+			observeValue = barData.GetMaxRegen();
 		}
 		else
 		{
@@ -119,6 +120,7 @@ public class BarUI : MonoBehaviour
 		// Observe regen value : independent.
 		if (observeRegenBar)
 		{
+			observeValue = barData.GetMaxRegen();
 		}
 		else
 		{

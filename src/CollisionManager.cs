@@ -13,6 +13,8 @@ public class CollisionManager : MonoBehaviour {
 	}
 	
 	protected void Update() {
+		// Enemies destroyed since the last frame leave the list.
+		enemyCollider.RemoveAll(c => !c);
 		for (int i = 0 ; i < enemyCollider.Count; ++i) {
 			enemyCollider[i].CheckCollision(player.collision);
 			if (player.animate.OnAttack()) {

@@ -34,4 +34,8 @@ public class Health : MonoBehaviour {
 	public float GetCurrentHealth() {
 		return currentHealth;
 	}
+
+	// BarUI reads the value under these names.
+	public float GetCurrentHp() { return currentHealth; }
+	public float GetMaxHp() { return maxHealth; }
 }

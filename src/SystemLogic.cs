@@ -43,6 +43,26 @@ public class SystemLogic : MonoBehaviour
 
     protected void FixedUpdate()
     {
+        // Dead enemies leave the list once their death clip is over; the living are pushed off the
+        // crystal and given to idle towers that have them in range.
+        for (int i = enemyList.Count - 1; i >= 0; --i)
+        {
+            if (enemyList[i].IsDeath()) { Destroy(enemyList[i].gameObject); enemyList.RemoveAt(i); continue; }
+            if (enemyList[i].animate.OnDeath()) { continue; }
+            enemyList[i].collision.CheckCollision(crystalCollider);
+            foreach (Tower tower in towerList)
+                if (tower && !tower.GotTarget() && tower.InRange(enemyList[i].transform.position)) { tower.SetTarget(enemyList[i]); }
+        }
+        // A pressed sell button sells its stand's tower for the tower's value; the tower's slot in
+        // towerList stays, so IDs keep matching their indexes.
+        if (towerSeller && towerSeller.OnSale())
+        {
+            Tower sold = towerList[towerSeller.GetTowerID()];
+            gold += sold.GetValue();
+            sold.towerstand.Unused();
+            Destroy(sold.gameObject);
+            towerSeller.EndSale();
+        }
     }
 
     public bool EnemyClear()

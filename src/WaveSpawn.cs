@@ -16,8 +16,13 @@ public class WaveSpawn : MonoBehaviour {
 			if (spawnParticle != null) {
 				Instantiate(spawnParticle, grid.GetPosition(spawnPosition[positionNode[i]]), transform.rotation);
 			}
-			// Each enemy is registered so that SystemLogic.EnemyClear can track it.
+			// Each enemy is registered so that SystemLogic.EnemyClear can track it, and handed the
+			// scene's player, crystal and field, which a prefab cannot hold.
 			systemLogic.enemyList.Add(enemy.GetComponent<Enemy>());
+			EnemyMovement movement = enemy.GetComponent<Enemy>().movement;
+			movement.player = player; movement.crystal = crystal; movement.gridField = grid;
+			CollisionManager manager = FindObjectOfType<CollisionManager>();
+			if (manager) { manager.enemyCollider.Add(enemy.GetComponent<Enemy>().collision); }
 		}
 	}
 }
