@@ -234,9 +234,11 @@ public class EnemyController : CreatureController
     protected void OnDeath(bool playerKill = false)
     {
         // Drops and kill count only apply to player kills; drops is set to null afterwards so a
-        // second OnDeath call cannot spawn pickups again.
+        // second OnDeath call (a dead enemy hit again) can neither spawn pickups nor count the kill again.
         if (null != drops && playerKill )
         {
+            // Kill + 1
+            PlayerController.AddKills(1);
             foreach (Drop d in drops )
             {
                 // chance is a percentage: Random.Range(0,100) gives an int from 0 to 99, so chance
@@ -258,12 +260,7 @@ public class EnemyController : CreatureController
         }
 
         drops = null;
-        if (playerKill)
-        {
-            // Kill + 1
-            PlayerController.AddKills(1);
-        }
-        
+
         // Clearing the delegate stops all state updates; Update still runs the movement and
         // cooldown code.
         updateDelegate = null;

@@ -129,7 +129,8 @@ public class LOAnimationController : MonoBehaviour {
 		// next one.
 		CullTempPrefabs();
 		loController.SetCurrAct(act);
-		this.SendMessage("SetActMoveSpeed", 0.0f);
+		// Boxed, so the value overload is chosen and not SendMessage(string, SendMessageOptions).
+		this.SendMessage("SetActMoveSpeed", (object)0.0f);
 		if (animPrefabPos != string.Empty) {
 			animPrefabPos = string.Empty;
 		}

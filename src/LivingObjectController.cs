@@ -325,6 +325,7 @@ public class LivingObjectController : MonoBehaviour {
 	public void SetStats(GenericStats stats) {
 		hp = (int)stats.hp;
 		maxHp = (int)stats.hp;
+		maxMp = (int)stats.mp;
 		baseAtk = stats.atk;
 		this.stats = stats;
 	}
