@@ -25,6 +25,38 @@ public class ProgressionTests
 	}
 
 	[Fact]
+	public void QuestStartsALevelWhoseWinPaysAndUnlocksThenGoesOnThroughThePostLevelScene()
+	{
+		Play.Start();
+		EnterTown();
+		Play.Do("click PlayLv1", "wait 3", "click TapToContinue", "run 2");
+		Assert.Equal("inGameLv1", Play.Scene);
+		PlayerController.GetLOC().statMods.atk = 10f;   // one blow kills
+		Play.Do("wait 2");
+		for (int i = 0; i < 30 && !GameController.GetHasWin(); i++) Play.Do("key RightControl", "wait 0.5");
+		Play.Do("wait 4");
+		int points = int.Parse(Play.Label("MissionPoints"));
+		Assert.True(points > 0);
+
+		Play.Do("click Continue", "wait 3");
+		Assert.Equal("PostLv1", Play.Scene);
+		Play.Do("click DialogNext", "click DialogNext", "wait 3");
+		Assert.Equal("Town1", Play.Scene);
+		Assert.Equal(points.ToString(), Play.Label("Coins"));
+		Assert.Equal(1, PlayerMetaData.GetCurrLevelIdx());
+
+		Play.Do("click Skill_hp", "click BuySkill");
+		Assert.Equal((points - 10).ToString(), Play.Label("Coins"));
+
+		Play.Restart();
+		Play.Do("tap", "wait 3", "run 10");
+		Assert.True(GameObject.Find("QuestPage2").GetComponent<UIWidget>().isVisible);
+		Play.Do("click PlayLv2", "wait 3", "click TapToContinue", "run 2");
+		Assert.Equal("inGameLv2", Play.Scene);
+		Assert.Equal(145, PlayerController.GetLOC().GetMaxHp());
+	}
+
+	[Fact]
 	public void SkillUpgradeCostsCoinsAndHonoursLocksAndPurse()
 	{
 		Play.Start();
