@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		static IEnumerable<FieldInfo> Serialized(Type t) => t.GetFields(Fields).Where(f => !f.IsInitOnly && !f.IsNotSerialized
+		static IEnumerable<FieldInfo> Serialized(Type t) => t.GetFields(Fields).Where(f => !f.IsInitOnly && f.GetCustomAttribute<NonSerializedAttribute>() == null
 			&& (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null));
 
 		public static string ToJson(object obj) => ToJson(obj, false);
