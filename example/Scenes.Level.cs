@@ -13,7 +13,7 @@ public class LevelParts
 	public GameController game;
 	public InGameUIController ui;
 	public EndScreenController endScreen;
-	public WaveController waves;
+	public WaveController waves;   // null in EndlessGame
 	public DialogManager dialogs;
 	public UIComboController combo;
 }
@@ -49,6 +49,7 @@ public static partial class Scenes
 	static void Level(string name)
 	{
 		LevelParts l = new LevelParts { name = name, root = Obj("Level") };
+		bool endless = name == EndlessGame;   // waves without end instead of WaveController (Scenes.Endless.cs)
 		Transform root = l.root.transform;
 		GameObject ground = Obj("Ground", root);
 		ground.layer = LayerMask.NameToLayer("Environment");
@@ -139,20 +140,21 @@ public static partial class Scenes
 		wp.transform.position = new Vector3(0f, 0f, 2.5f);
 		SpawnArea spawn = Add<SpawnArea>(Obj("SpawnArea", root), s => s.nextWp = wp);
 		spawn.transform.position = new Vector3(0f, -1f, 4f);
-		l.waves = Add<WaveController>(Obj("WaveController", root), w => { w.timeBetweenWaves = 3f; w.defaultSpawnArea = spawn; });
+		l.waves = endless ? null : Add<WaveController>(Obj("WaveController", root), w => { w.timeBetweenWaves = 3f; w.defaultSpawnArea = spawn; });
 		l.enemyPrefab = EnemyPrefab("Slime", 25, 1f, EnemyController.BEHAVIOUR.STANDARD, new[] { EnemyAttack("attack1", 5, 1f) });
 		l.bossPrefab = EnemyPrefab("Boss", 60, 0.8f, EnemyController.BEHAVIOUR.HOSTILE, new[] { EnemyAttack("attack1", 8, 1f), EnemyAttack("attack2", 12, 2f) }, boss =>
 		{
 			boss.GetComponent<EnemyController>().drops = new[] { Drop(PickupController.TYPE.SOUL, 20) };
 			LivingObjectController loc = boss.GetComponent<LivingObjectController>();
-			loc.BossObject = true;
-			loc.bossDie = Add<BossDie>(boss, d => { d.waveController = l.waves; d.OnStuff = new GameObject[0]; d.OffStuff = new GameObject[0]; });
+			loc.BossObject = !endless;
+			if (!endless) loc.bossDie = Add<BossDie>(boss, d => { d.waveController = l.waves; d.OnStuff = new GameObject[0]; d.OffStuff = new GameObject[0]; });
 			// Below half its life, the boss heals itself by casting.
 			AtkEffects heal = AtkEffects.GenerateKBHitstun(0.1f, 0f)[0];
 			heal.effect = AtkEffects.EFFECT.HEAL; heal.value = 10f;
 			Add<BaseAbility>(boss, a => { a.abilityName = "Heal"; a.trigger = BaseAbility.TRIGGER.HPBELOW; a.threshold = 0.5f; a.cooldown = 4f; a.target = BaseAbility.TARGET.SELF; a.effect = heal; });
 		});
-		l.waves.waves = new[]
+		if (endless) EndlessLevel(l, spawn);
+		else l.waves.waves = new[]
 		{
 			new WaveController.Wave { waveGroup = new[] { Group(1.5f, l.enemyPrefab), Group(0f, l.enemyPrefab) } },
 			new WaveController.Wave { waveGroup = new[] { Group(0f, l.bossPrefab) } },
