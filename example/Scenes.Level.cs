@@ -115,7 +115,7 @@ public static partial class Scenes
 			c.goLifeBar = Host.Prefab("LifeBar", go =>
 			{
 				Add<UIFollowTarget>(go);
-				Add<LifebarController>(go, b => { b.hpBar = Add<UISprite>(go); b.dispGO = Obj("Bar", go.transform); b.dispTime = 3f; });
+				Add<LifebarController>(go, b => { b.dispGO = Obj("Bar", go.transform); b.hpBar = Add<UISprite>(b.dispGO); b.dispTime = 3f; });
 				go.SetActive(false);
 			});
 		});

@@ -157,8 +157,9 @@ public class DialogManager : MonoBehaviour {
 		bool allDone = BaseWaveController.GetAllDone();
 		foreach(DialogEvent d in dialogs) {
 			if(d == null) continue;
-			// Entries are scanned in array order, and the first match fires and ends the scan.
-			if(d.trigger == DIALOGEVENT.WAVE_THRESHOLD && d.triggerVal <= currentWave) {
+			// Entries are scanned in array order, and the first match fires and ends the scan; -1
+			// waits until all waves are done.
+			if(d.trigger == DIALOGEVENT.WAVE_THRESHOLD && d.triggerVal != -1 && d.triggerVal <= currentWave) {
 				DoDialog(d);
 				return;
 			} else if(d.trigger == DIALOGEVENT.WAVE_THRESHOLD && d.triggerVal == -1) {

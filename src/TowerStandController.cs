@@ -309,7 +309,7 @@ public class TowerStandController : MonoBehaviour {
 		// Complete
 		if(completeParticle != null)
 		{
-			ParticleManager.SpawnParticle(completeParticle , this.transform.parent);
+			ParticleManager.SpawnParticle(completeParticle , this.transform);
 		}
 
 		// Build it here onto the mesh

@@ -94,6 +94,7 @@ namespace UnityEngine
 				{
 					fixedAccumulator -= Time.fixedDeltaTime;
 					Time.deltaTime = Time.fixedDeltaTime;
+					foreach (MonoBehaviour b in Live()) StartIfNeeded(b);   // objects made in the last step start before this one
 					foreach (MonoBehaviour b in Live()) Call(b, "FixedUpdate");
 					PhysicsStep?.Invoke();
 					Time.deltaTime = frameDelta;
