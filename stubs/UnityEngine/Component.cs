@@ -45,7 +45,7 @@ namespace UnityEngine
 			{
 				if (enabledFlag == value) return;
 				enabledFlag = value;
-				if (gameObject != null && gameObject.activeInHierarchy && gameObject.awakened) Host.Call(this, value ? "OnEnable" : "OnDisable");
+				if (gameObject != null && gameObject.activeInHierarchy && awoken) Host.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;

@@ -71,12 +71,12 @@ namespace UnityEngine
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
-			if (!Host.Send(this, method, value, true) && options == SendMessageOptions.RequireReceiver)
+			if (!Host.Send(this, method, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 		public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			for (Transform t = transform; t != null; t = t.parent) Host.Send(t.gameObject, method, value, true);
+			for (Transform t = transform; t != null; t = t.parent) Host.Send(t.gameObject, method, value);
 		}
 		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
@@ -84,7 +84,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string method, object value, SendMessageOptions options)
 		{
 			if (!activeInHierarchy) return;
-			Host.Send(this, method, value, true);
+			Host.Send(this, method, value);
 			foreach (Transform child in transform.children.ToArray())
 				if (child.gameObject.activeInHierarchy) child.gameObject.BroadcastMessage(method, value, options);
 		}

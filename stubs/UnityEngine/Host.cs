@@ -143,16 +143,17 @@ namespace UnityEngine
 		{
 			GameObject go = c.gameObject;
 			if (go.isPrefab) return;
-			if (building > 0 || !go.awakened) { if (!pendingAwake.Contains(go)) pendingAwake.Add(go); if (building > 0 || !go.activeInHierarchy) return; }
-			if (go.activeInHierarchy) { pendingAwake.Remove(go); if (!go.awakened) Wake(go); else WakeComponent(c); }
+			if (building > 0 || !go.activeInHierarchy) { if (!go.awakened && !pendingAwake.Contains(go)) pendingAwake.Add(go); return; }
+			pendingAwake.Remove(go);
+			Wake(go);
 		}
 
+		/// <summary>Awake, then OnEnable, for each component of the object not yet woken.</summary>
 		static void Wake(GameObject go)
 		{
 			if (go.destroyed) return;
-			bool first = !go.awakened;
 			go.awakened = true;
-			foreach (Component c in go.components.ToList()) if (first || c is MonoBehaviour) WakeComponent(c);
+			foreach (Component c in go.components.ToList()) if (!c.awoken) WakeComponent(c);
 		}
 		static void WakeComponent(Component c)
 		{
@@ -255,7 +256,7 @@ namespace UnityEngine
 			if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
 			return true;
 		}
-		internal static bool Send(GameObject go, string name, object value, bool onlyEnabledDoesNotMatter)
+		internal static bool Send(GameObject go, string name, object value)
 		{
 			bool any = false;
 			foreach (Component c in go.components.ToList()) if (!c.destroyed && Call(c, name, value)) any = true;

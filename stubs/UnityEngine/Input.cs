@@ -89,7 +89,7 @@ namespace UnityEngine
 		/// <summary>Sends an NGUI event (OnClick, OnPress, OnDrag, OnDrop) to an object, as UICamera does.</summary>
 		public static void SendNGUI(GameObject target, string eventName, object arg = null)
 		{
-			if (target && target.activeInHierarchy) Send(target, eventName, arg, true);
+			if (target && target.activeInHierarchy) Send(target, eventName, arg);
 		}
 	}
 }

@@ -313,8 +313,8 @@ namespace UnityEngine
 		{
 			GameObject go = self.gameObject;
 			Rigidbody rb = self.attachedRigidbody;
-			Host.Send(go, name, other, true);
-			if (rb != null && rb.gameObject != go && !rb.gameObject.destroyed) Host.Send(rb.gameObject, name, other, true);
+			Host.Send(go, name, other);
+			if (rb != null && rb.gameObject != go && !rb.gameObject.destroyed) Host.Send(rb.gameObject, name, other);
 		}
 	}
 }
