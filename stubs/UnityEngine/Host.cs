@@ -354,7 +354,7 @@ namespace UnityEngine
 			foreach (Transform child in src.transform.children.ToList())
 			{
 				GameObject cc = CopyHierarchy(child.gameObject, map);
-				cc.transform.parentTransformSet(go.transform);
+				cc.transform.SetParent(go.transform, false);
 			}
 			return go;
 		}
@@ -370,7 +370,7 @@ namespace UnityEngine
 				}
 		}
 		/// <summary>The stand-in's own components keep their state in private fields; those are copied too.</summary>
-		static bool CopyEngineField(Type t) => t.Assembly == typeof(Host).Assembly || t.GetCustomAttribute<CopyAllFieldsAttribute>() != null;
+		static bool CopyEngineField(Type t) => t.Assembly == typeof(Host).Assembly;
 		static object CopyValue(object v, Dictionary<object, object> map)
 		{
 			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
@@ -400,14 +400,5 @@ namespace UnityEngine
 			}
 			return v;
 		}
-	}
-
-	/// <summary>Stand-in marker: Instantiate copies this engine component's private state too.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
-	public class CopyAllFieldsAttribute : Attribute { }
-
-	public partial class Transform
-	{
-		internal void parentTransformSet(Transform p) { SetParent(p, false); }
 	}
 }
