@@ -292,8 +292,8 @@ public class LOAnimationController : MonoBehaviour {
 				}
 			} 
 			if (moveInput == MoveInput.INPUT.SPECIAL) {
-				// The indexer throws if "cast" was never registered.
-				DoAction("cast", actionDict["cast"]);
+				// Nothing happens while no "cast" action is registered (no special owned).
+				EcAtkInput("cast");
 			}
 		}
 	}
@@ -499,6 +499,7 @@ public class LOAnimationController : MonoBehaviour {
 		        }
 		        GetComponent<Animation>().CrossFade("idle");
 		        currAnimation = string.Empty;
+		        loController.SetCurrAct(null);
 		        flagActAtk = true;
 		        flagActMove = true;
 		        DeActivateRedBox();

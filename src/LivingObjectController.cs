@@ -293,13 +293,14 @@ public class LivingObjectController : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// HP is forced to 0 and the red box is closed before OnDeath is sent. Without a
+	/// HP is forced to 0 and the red and blue boxes are closed before OnDeath is sent. Without a
 	/// LivingObjectController on the animation side, or with doDeadAnim false, DoneDead is called
 	/// at once.
 	/// </summary>
 	public void Die(bool playerKill = true, bool doDeadAnim = true) {
 		hp = 0;
 		SetRedBoxActive(false);
+		SetBlueBoxActive(false);
 		this.SendMessage("OnDeath", playerKill);
 		if (loac != null) {
 			loac.SetDead(true);

@@ -175,7 +175,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void HitstunStopsAnIdleCharacterButNotOneAttacking()
+	public void HitstunStopsACharacterButNotWhileItAttacks()
 	{
 		Level();
 		LOAnimationController anim = GameObject.Find("Player").GetComponent<LOAnimationController>();
@@ -189,6 +189,23 @@ public class LevelTests
 		PlayerLoc.Damage(1, Vector3.zero, stun);
 		Assert.Equal("attack1", PlayerController.GetCurrAct().actionId);
 		Assert.True(GameObject.Find("Player").GetComponent<Animation>().IsPlaying("attack1"));
+		Play.Do("wait 1");   // the swing is over
+		PlayerLoc.Damage(1, Vector3.zero, stun);
+		Assert.False(anim.IsCanMove());
+	}
+
+	[Fact]
+	public void AnUnboughtSpecialDoesNothingAndTheDeadTakeNoHits()
+	{
+		Level();
+		Play.Do("wait 2", "key Return", "run 2");
+		Assert.Null(PlayerController.GetCurrAct());
+		Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Exception"));
+
+		foreach (EnemyController e in Enemies) e.GetLOC().Die();
+		Play.Do("key RightControl", "run 10");
+		Assert.DoesNotContain(Object.FindObjectsOfType<HUDText>(), h => h.entries.Any(e => e.text == "8"));
+		Assert.Null(GameObject.Find("ComboCount"));   // no combo
 	}
 
 	[Fact]
