@@ -43,16 +43,17 @@ public static partial class Scenes
 		Add<EndlessCrystalTicker>(l.crystal, t => { t.damage = 1; t.interval = 1f; });
 
 		// Combo achievements (20, 50, 100, 150 hits): reaching a tier that has one above it reports.
-		GoogleService service = Add<GoogleService>(Obj("GoogleService", l.root.transform), g => g.firebaseString = EndlessGame);
 		Transform combo = l.combo.comboGOGroup.transform;
-		l.combo.googleService = service;
+		l.combo.googleService = l.google;
 		l.combo.comboTexts = l.combo.comboTexts.Concat(new[] { ("Awesome", 20), ("Superb", 50), ("Legend", 100), ("Godlike", 150), ("Unreal", 200) }
 			.Select(c => ComboTier(c.Item1, c.Item2, combo))).ToArray();
 
-		// The lose screen (endless has no win): time alive and a brag beside the level's Retry.
+		// The lose screen (endless has no win): time alive, a brag and the score to the leaderboard
+		// beside the level's Retry.
 		EndScreenController e = l.endScreen;
 		e.timeAlive = Label("TimeAlive", e.transform);
-		e.loseGOs = new[] { Button("Brag", e.transform, e, "OnBrag").gameObject };
+		l.google.LeaderBoardId = "LEADERBOARD_ID_ENDLESS";
+		e.loseGOs = new[] { Button("Brag", e.transform, e, "OnBrag").gameObject, Button("Leaderboard", e.transform, e, "UpdateScore").gameObject };
 	}
 
 	static EndlessWaveController.WaveGroup EndlessGroup(float waitNext, SpawnArea area, params GameObject[] mobs) =>

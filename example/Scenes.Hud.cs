@@ -11,18 +11,20 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Tower lines: a base tower (its power from the skill) with two branches, each of which
-	/// upgrades once ("fire1" to "fire2"). Nature towers' shots burst on impact.</summary>
-	static readonly (string id, string click, string skill, bool splash, (string id, string click)[] branches)[] towerLines =
+	/// upgrades once ("fire1" to "fire2"). Nature towers' shots burst on impact. Their build buttons
+	/// also count the tower toward its kind (GoogleService "lightAdd") and mark its tier built
+	/// ("bLightTower" 1 for the base tower, 2 for a branch).</summary>
+	static readonly (string id, string click, string skill, bool splash, string built, (string id, string click)[] branches)[] towerLines =
 	{
-		("light", "ClickLight", "tower_light", false, new[] { ("fire", "ClickFire"), ("thunder", "ClickThunder") }),
-		("nature", "ClickNature", "tower_nature", true, new[] { ("plant", "ClickPlant"), ("rock", "ClickRock") }),
-		("water", "ClickWater", "tower_water", false, new[] { ("steam", "ClickWater2"), ("ice", "ClickIce") }),
+		("light", "ClickLight", "tower_light", false, "bLightTower", new[] { ("fire", "ClickFire"), ("thunder", "ClickThunder") }),
+		("nature", "ClickNature", "tower_nature", true, "bnatureTower", new[] { ("plant", "ClickPlant"), ("rock", "ClickRock") }),
+		("water", "ClickWater", "tower_water", false, "bwaterTower", new[] { ("steam", "ClickWater2"), ("ice", "ClickIce") }),
 	};
 
 	static partial void LevelExtras(LevelParts level)
 	{
 		Transform ui = level.uiRoot.transform;
-		Towers(level.root.transform, ui);
+		Towers(level.root.transform, ui, level.google);
 		PauseMenu(ui, level.ui);
 		Add<MinimapController>(Obj("Minimap", ui), m =>
 		{
@@ -41,7 +43,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>Stands right and left of the enemies' path, on their own at the top of the scene.</summary>
-	static void Towers(Transform root, Transform ui)
+	static void Towers(Transform root, Transform ui, GoogleService google)
 	{
 		GameObject spark = Host.Prefab("BuildSpark", go => Add<KillMeInTime>(go, k => k.killInTime = 0.5f));
 		foreach (var (name, x) in new[] { ("TowerStandR", 2.5f), ("TowerStandL", -2.5f) })
@@ -84,8 +86,21 @@ public static partial class Scenes
 		Transform t = menu.transform;
 		List<BuildTowerUI.Map> map = new List<BuildTowerUI.Map>();
 		void Map(string id, GameObject options) => map.Add(new BuildTowerUI.Map { towerId = id, options = options });
-		Map("", Options("BuildOptions", t, menu, towerLines.Select(l => (l.id, l.click)).ToArray()));
-		foreach (var line in towerLines) Map(line.id, Options(line.id + "Options", t, menu, line.branches.Append(("", "ClickSell")).ToArray()));
+		GameObject build = Options("BuildOptions", t, menu, towerLines.Select(l => (l.id, l.click)).ToArray());
+		Map("", build);
+		foreach (var line in towerLines)
+		{
+			GameObject branches = Options(line.id + "Options", t, menu, line.branches.Append(("", "ClickSell")).ToArray());
+			Map(line.id, branches);
+			void Count(GameObject group, string tower, int tier)
+			{
+				UIButton button = group.transform.Find("Build" + char.ToUpper(tower[0]) + tower.Substring(1)).GetComponent<UIButton>();
+				button.onClick.Add(new EventDelegate(google, line.id + "Add"));
+				button.onClick.Add(new EventDelegate(google, line.built + tier));
+			}
+			Count(build, line.id, 1);
+			foreach (var b in line.branches) Count(branches, b.id, 2);
+		}
 		GameObject upgrade = Options("UpgradeOptions", t, menu, ("", "ClickUpgrade"), ("", "ClickSell"));
 		GameObject sell = Options("SellOptions", t, menu, ("", "ClickSell"));
 		foreach (var b in towerLines.SelectMany(l => l.branches)) { Map(b.id + "1", upgrade); Map(b.id + "2", sell); }

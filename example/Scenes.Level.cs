@@ -16,6 +16,7 @@ public class LevelParts
 	public WaveController waves;   // null in EndlessGame
 	public DialogManager dialogs;
 	public UIComboController combo;
+	public GoogleService google;
 }
 
 /// <summary>
@@ -94,10 +95,13 @@ public static partial class Scenes
 		Add<GameCamera>(cam, g => { g.target = l.player.transform; g.distance = 4f; g.height = 5f; g.lookHeight = 0.5f; });
 		Add<CameraShake>(cam);
 
+		// Achievements that the scene's buttons and screens report (see EndScreen, Towers).
+		l.google = Add<GoogleService>(Obj("GoogleService", root), g => { g.firebaseString = name; g.playerObject = l.player.GetComponent<LivingObjectController>(); });
+
 		l.uiRoot = Obj("UI Root");
 		Transform ui = l.uiRoot.transform;
 		l.game = Add<GameController>(Obj("GameController", root), g => g.timeLabel = Label("Time", ui, "0:00"));
-		l.endScreen = EndScreen(ui);
+		l.endScreen = EndScreen(ui, l.google);
 		l.ui = Add<InGameUIController>(Obj("InGameUI", ui), c =>
 		{
 			c.hpBar = Add<UISprite>(Obj("PlayerHP", ui));
@@ -120,8 +124,8 @@ public static partial class Scenes
 				go.SetActive(false);
 			});
 		});
-		Button("LightButton", ui, l.ui, "OnClickAtkLight", "Light");
-		Button("HeavyButton", ui, l.ui, "OnClickAtkHeavy", "Heavy");
+		Button("LightButton", ui, l.ui, "OnClickAtkLight", "Light").onClick.Add(new EventDelegate(l.google, "AtkCheck"));
+		Button("HeavyButton", ui, l.ui, "OnClickAtkHeavy", "Heavy").onClick.Add(new EventDelegate(l.google, "AtkCheck"));
 		Button("DashButton", ui, l.ui, "OnClickDash", "Dash");
 		Button("SpecialButton", ui, l.ui, "OnSpecial", "Special");
 
@@ -230,8 +234,9 @@ public static partial class Scenes
 		return new UIComboController.ComboLevel { unlock = unlock.gameObject, threshold = threshold };
 	}
 
-	/// <summary>The win/lose panel, hidden until the game ends.</summary>
-	static EndScreenController EndScreen(Transform ui)
+	/// <summary>The win/lose panel, hidden until the game ends. Continue reports the HP and ending
+	/// achievements before it goes on.</summary>
+	static EndScreenController EndScreen(Transform ui, GoogleService google)
 	{
 		GameObject screen = Obj("EndScreen", ui);
 		Transform t = screen.transform;
@@ -242,7 +247,11 @@ public static partial class Scenes
 		e.killCount = Label("KillCount", t);
 		e.spCollected = Label("SoulsCollected", t);
 		e.missionPoints = Label("MissionPoints", t);
-		e.winGOs = new[] { Button("Continue", t, e, "OnContinue").gameObject };
+		e.googleService = google;
+		UIButton next = Button("Continue", t, google, "CheckHP");
+		next.onClick.Add(new EventDelegate(google, "checkFinAchivement"));
+		next.onClick.Add(new EventDelegate(e, "OnContinue"));
+		e.winGOs = new[] { next.gameObject };
 		e.loseGOs = new GameObject[0];
 		e.turnOffs = new GameObject[0];
 		Button("Retry", t, e, "OnRetry");

@@ -14,6 +14,7 @@ public class GoogleService : MonoBehaviour {
 	public string AchivementId;
 	public string AchivementId2;
 	public string AchivementId3;
+	public string LeaderBoardId;
 	bool authenticated;
 	string userName;
 	public bool MainMenu;
@@ -57,6 +58,10 @@ public class GoogleService : MonoBehaviour {
 	} 
 
 	public void showLeaderBoard() {
+		Social.ReportScore (HiScore, LeaderBoardId, (bool success) => {
+			return;
+		});
+		Social.ShowLeaderboardUI ();
 	} 
 
 	public void Achievement01() {

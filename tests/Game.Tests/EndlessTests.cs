@@ -44,7 +44,7 @@ public class EndlessTests
 	}
 
 	[Fact]
-	public void EndlessRunTicksTheCrystalIsScoredByTimeRecordedShownInTheMenuAndBragged()
+	public void EndlessRunTicksTheCrystalIsScoredByTimeRecordedPostedToTheLeaderboardShownInTheMenuAndBragged()
 	{
 		Play.Start();
 		Play.Do("load EndlessMenu");
@@ -62,6 +62,9 @@ public class EndlessTests
 		Assert.Equal(score.ToString(), Play.Label("MissionPoints"));
 		Assert.InRange(score, time / 5, time / 5 + 1);   // a fifth of the seconds alive, rounded up
 		Assert.Equal((score, time), (Saved.HiScore, Saved.HiScoreTime));
+		Play.Do("click Leaderboard");
+		Assert.Equal(("LEADERBOARD_ID_ENDLESS", (long)score), PlayGamesPlatform.Scores.Single());
+		Assert.Contains("Play Games: leaderboard UI", Host.Logs);
 
 		Play.Do("click Brag");
 		Assert.StartsWith("Woohoo! I survived " + Clock(time) + " minutes", FB.Posts.Single().LinkCaption);

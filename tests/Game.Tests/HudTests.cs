@@ -1,4 +1,5 @@
 using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,26 @@ public class HudTests
 		Assert.Equal(souls + 5, Souls);   // half the cost
 		Assert.False(Stand.IsActiveTower());
 		Assert.True(Shown("BuildOptions"));
+	}
+
+	[Fact]
+	public void AWinWithoutTowersAndEachBuildOfAKindReportTheirAchievements()
+	{
+		Level();
+		PlayerController.GetLOC().statMods.atk = 10f;   // one blow kills
+		Play.Do("wait 2");
+		for (int i = 0; i < 30 && !GameController.GetHasWin(); i++) Play.Do("key RightControl", "wait 0.5");
+		Play.Do("wait 4", "click Continue");
+		Assert.Equal(new[] { ("ACHIEVEMENT_ID_NO_TOWER", 100d) }, PlayGamesPlatform.Achievements);
+
+		// Each tap on a build button counts toward its kind: its onClick list runs even when, as
+		// here, the build is refused for want of souls.
+		Level();
+		Walk(1, 2);
+		for (int i = 0; i < 29; i++) Play.Do("click BuildLight");
+		Assert.Empty(PlayGamesPlatform.Achievements);
+		Play.Do("click BuildLight");
+		Assert.Equal(new[] { ("ACHIEVEMENT_ID_LIGHT_30", 100d) }, PlayGamesPlatform.Achievements);
 	}
 
 	[Fact]
