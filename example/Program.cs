@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -82,11 +83,11 @@ public static class Program
 	{
 		GameObject go = GameObject.Find(objectName);
 		if (go == null) { Console.WriteLine("no active object " + objectName); return; }
-		Host.SendNGUI(go, eventName, eventName == "OnPress" ? (object)true : eventName == "OnDrag" ? Vector2.zero : null);
+		if (!Host.SendNGUI(go, eventName, eventName == "OnPress" ? (object)true : eventName == "OnDrag" ? Vector2.zero : null)) { Console.WriteLine("object " + objectName + " is not visible"); return; }
 		Host.Frame(Frame);
 	}
 
-	/// <summary>What the game shows: the scene's name, labels, bars, texts and panels.</summary>
+	/// <summary>What the game shows: the scene's name, labels, bars, texts and panels, where things stand and face, doors.</summary>
 	public static string State()
 	{
 		string s = "Scene: " + Application.loadedLevelName + (Time.timeScale != 1f ? "  (time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "");
@@ -97,6 +98,17 @@ public static class Program
 			foreach (GUITextObj t in m.Texts.Where(t => t.Enabled)) s += "\n  text: " + t.Text;
 		foreach (HUDText h in UnityEngine.Object.FindObjectsOfType<HUDText>())
 			foreach (HUDText.Entry e in h.entries) s += "\n  " + h.name + " shows " + e.text;
+		FieldInfo barWidth = typeof(BarUI).GetField("barWidth", BindingFlags.Instance | BindingFlags.NonPublic);   // the full bar, read at Start
+		foreach (BarUI b in UnityEngine.Object.FindObjectsOfType<BarUI>())
+			s += "\n  " + b.name + ": " + ((b.leftBar.Width + b.centerBar.Scale.x + b.rightBar.Width) / (float)barWidth.GetValue(b)).ToString("0.00", CultureInfo.InvariantCulture);
+		// Position and facing (Euler angles) of the player, the main camera and the objects that turn.
+		GameObject player = GameObject.Find("Player");
+		Camera main = Camera.main;
+		foreach (Transform t in new[] { player != null ? player.transform : null, main != null ? main.transform : null }
+			.Concat(UnityEngine.Object.FindObjectsOfType<MouseLook>().Select(m => m.transform))
+			.Concat(UnityEngine.Object.FindObjectsOfType<Worldmap>().Select(w => w.transform)).Where(t => t != null).Distinct())
+			s += "\n  " + t.name + " at " + t.position + " facing " + t.eulerAngles;
+		foreach (Door d in UnityEngine.Object.FindObjectsOfType<Door>()) s += "\n  " + d.name + ": " + (d.GetComponent<Collider>().enabled ? "closed" : "open");
 		foreach (string g in Host.GUILabels) s += "\n  gui " + g;
 		if (Host.Sounds.Count > 0) s += "\n  sounds: " + string.Join(", ", Host.Sounds.Skip(Math.Max(0, Host.Sounds.Count - 5)));
 		return s;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
+using TouchScript.Gestures;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -142,6 +143,11 @@ public static partial class Scenes
 		Add<Camera>(cam);
 		Add<MouseLook>(cam);
 
+		// The player stands before the doors; walking back (-z) between them enters the trigger.
+		Player();
+		GameObject stick = Obj("Joystick");
+		Add<PanGesture>(stick);
+		Add<TSJoystick>(stick);
 		Door door1 = MakeDoor("Door1", -1f), door2 = MakeDoor("Door2", 1f);
 		GameObject trigger = Obj("DoorTrigger");
 		trigger.transform.position = new Vector3(0f, 0f, -3f);

@@ -79,14 +79,7 @@ public static partial class Scenes
 		HitBox(l.crystal, true, 0.5f, new Vector3(0f, 0.5f, 0f));
 		Add<BillboardLaub>(Obj("Billboard", l.crystal.transform));
 
-		l.player = Obj("Player");
-		l.player.tag = "Player";
-		l.player.transform.position = new Vector3(0f, 0f, 1f);
-		Character(l.player, 0f, playerClips);
-		Living(l.player, 100, 0.5f);
-		Add<PlayerController>(l.player, p => { p.moveSpeed = 1f; p.rotateSpeed = 10f; });
-		HitBox(l.player, true, 0.4f, new Vector3(0f, 0.5f, 0f));
-		HitBox(l.player, false, 0.5f, new Vector3(0f, 0.5f, 0.7f));
+		l.player = Player();
 
 		GameObject cam = Obj("Main Camera");
 		cam.tag = "MainCamera";
@@ -162,6 +155,20 @@ public static partial class Scenes
 
 		LevelFlowExtras(l);
 		LevelExtras(l);
+	}
+
+	/// <summary>The player, walkable by keys or the pan stick, just in front of the origin (levels, Effects).</summary>
+	static GameObject Player()
+	{
+		GameObject player = Obj("Player");
+		player.tag = "Player";
+		player.transform.position = new Vector3(0f, 0f, 1f);
+		Character(player, 0f, playerClips);
+		Living(player, 100, 0.5f);
+		Add<PlayerController>(player, p => { p.moveSpeed = 1f; p.rotateSpeed = 10f; });
+		HitBox(player, true, 0.4f, new Vector3(0f, 0.5f, 0f));
+		HitBox(player, false, 0.5f, new Vector3(0f, 0.5f, 0.7f));
+		return player;
 	}
 
 	static LivingObjectController Living(GameObject go, int hp, float range) => Add<LivingObjectController>(go, c =>

@@ -1,8 +1,22 @@
-// Stand-in for NGUI's UIRect: the base of everything NGUI draws, with an alpha that parents pass on.
+// Stand-in for NGUI's UIRect: the base of everything NGUI draws, with an alpha that parents pass on;
+// it gives the host UICamera's hit test (touches reach visible widgets only).
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
+	/// <summary>UICamera's hit test: a widget on the object must be visible; an object without one
+	/// (a bare collider) is reached unless a UIRect above it is faded out.</summary>
+	static UIRect()
+	{
+		Host.NGUIHit = go =>
+		{
+			UIWidget w = go.GetComponent<UIWidget>();
+			if (w != null) return w.isVisible;
+			UIRect r = go.GetComponentInParent<UIRect>();
+			return r == null || r.finalAlpha >= 0.001f;
+		};
+	}
+
 	/// <summary>This rectangle's own alpha.</summary>
 	public abstract float alpha { get; set; }
 

@@ -86,10 +86,15 @@ namespace UnityEngine
 		public static void SetMouse(int button, bool pressed, Vector3 position) { Input.SetMouse(button, pressed, position); }
 		/// <summary>Puts a touch down, moves it or lifts it; it reads Stationary on later frames.</summary>
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase) { Input.SetTouch(fingerId, position, phase); }
-		/// <summary>Sends an NGUI event (OnClick, OnPress, OnDrag, OnDrop) to an object, as UICamera does.</summary>
-		public static void SendNGUI(GameObject target, string eventName, object arg = null)
+		/// <summary>UICamera's hit test, whether a touch reaches an object (widget visibility); the NGUI stand-in sets it.</summary>
+		public static Func<GameObject, bool> NGUIHit;
+		/// <summary>Sends an NGUI event (OnClick, OnPress, OnDrag, OnDrop) to an object, as UICamera does;
+		/// false, with nothing sent, when a touch can't reach it (inactive, or not visible).</summary>
+		public static bool SendNGUI(GameObject target, string eventName, object arg = null)
 		{
-			if (target && target.activeInHierarchy) Send(target, eventName, arg);
+			if (!target || !target.activeInHierarchy || NGUIHit != null && !NGUIHit(target)) return false;
+			Send(target, eventName, arg);
+			return true;
 		}
 	}
 }

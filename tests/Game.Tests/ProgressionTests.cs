@@ -57,6 +57,15 @@ public class ProgressionTests
 	}
 
 	[Fact]
+	public void TheQuestWindowsHiddenLockedLevelTakesNoClick()
+	{
+		Play.Start();
+		EnterTown();
+		Play.Do("click PlayLv2", "wait 3");
+		Assert.Equal("Town1", Play.Scene);
+	}
+
+	[Fact]
 	public void SkillUpgradeCostsCoinsAndHonoursLocksAndPurse()
 	{
 		Play.Start();
