@@ -87,6 +87,13 @@ public class DevOptions : BaseDOController {
 		{
 			PlayerMetaData.ResetLevelProgression(true);
 			PlayerPrefs.DeleteAll();
+			SaveManager.instance.saveData = new SaveData();
+			SaveManager.instance.SaveToCloud();
+			if(PlayerMetaData.playerMetaData != null)
+			{
+				PlayerMetaData.playerMetaData.InitData();
+			}
+			SkillProgression.ResetActions();
 		}
 		GUILayout.EndHorizontal();
 		

@@ -267,13 +267,13 @@ public class LevelArranger : BaseDOController {
 		for(int ttt = 0; ttt < townNum; ttt++)
 		{
 			TownClass tc = townList[ttt];
-			// An empty post-level scene is allowed and skipped, but the town, intro and level
+			// An empty intro or post-level scene is allowed and skipped, but the town and level
 			// scene names are always checked.
 			if(!Application.CanStreamedLevelBeLoaded(tc.scene))
 			{
 				scenesNotFound = scenesNotFound + tc.scene + " ";
 			}
-			if(!Application.CanStreamedLevelBeLoaded(tc.sceneIntro))
+			if(tc.sceneIntro != string.Empty && !Application.CanStreamedLevelBeLoaded(tc.sceneIntro))
 			{
 				scenesNotFound = scenesNotFound + tc.sceneIntro + " ";
 			}

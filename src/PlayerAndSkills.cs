@@ -76,11 +76,25 @@ public class PlayerAndSkills : BaseDOController
             }
         }
 
+        ApplyToGame();
+
         // Upload to the cloud
         if (SaveManager.instance)
         {
             SaveManager.instance.SaveToCloud();
         }
+    }
+
+    /// <summary>
+    /// The running game takes the saved values: progress and coins, and the move set.
+    /// </summary>
+    protected void ApplyToGame()
+    {
+        if (PlayerMetaData.playerMetaData != null)
+        {
+            PlayerMetaData.playerMetaData.InitData();
+        }
+        SkillProgression.ResetActions();
     }
 
     protected void Update()
@@ -164,10 +178,15 @@ public class PlayerAndSkills : BaseDOController
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("Reset Everything"))
         {
-            // Only clears local progress; the cloud save and the SaveManager data are left as they
-            // are.
+            // Clears local progress and the SaveManager data, then uploads the fresh data.
             PlayerMetaData.ResetLevelProgression(true);
             PlayerPrefs.DeleteAll();
+            if (SaveManager.instance)
+            {
+                SaveManager.instance.saveData = new SaveData();
+                SaveManager.instance.SaveToCloud();
+            }
+            ApplyToGame();
         }
         if (GUILayout.Button("Reload"))
         {

@@ -19,17 +19,24 @@ public class ExtrasTests
 	{
 		Play.Start();
 		Assert.Equal(new[] { "[Reset Stuff]", "[Player data]", "[Level Arranger]" }, Host.GUILabels.Take(3));
-		Play.Do("gui Player data", "type currTownIdx 1", "type playerCoins 250", "type hp 2", "gui Save");
+		PlayerMetaData.GetCoins(); SkillProgression.GetActions();   // the running game holds its data, as after a town visit
+		Play.Do("gui Player data", "type currTownIdx 1", "type playerCoins 250", "type hp 2", "type special01 1", "gui Save");
 		Assert.Equal(1, PlayerPrefs.GetInt("currTownIdx"));
 		Assert.Equal(250, PlayerPrefs.GetInt("playerCoins"));
 		Assert.Equal(2, PlayerPrefs.GetInt("pskill_hp"));
 		PlayerMetaSave save = SaveManager.instance.saveData.playerMetaSave;
 		Assert.Equal((1, 250), (save.currTownIdx, save.playerCoins));
 		Assert.Equal(2, SaveManager.instance.saveData.skillProgressionSave.playerPrefPrepend.Get("pskill_hp", 0));
+		Assert.Equal(250, PlayerMetaData.GetCoins());   // taken at once
+		Assert.Contains(SkillProgression.GetActions(), a => a.actionId == "cast");
 
 		Play.Do("gui Reset Stuff", "gui Reset Everything");
 		Assert.False(PlayerPrefs.HasKey("playerCoins"));
 		Assert.DoesNotContain("playerCoins", Host.GUIFields.Keys);
+		Assert.Equal(0, PlayerMetaData.GetCoins());
+		Assert.DoesNotContain(SkillProgression.GetActions(), a => a.actionId == "cast");
+		Play.Restart();
+		Assert.Equal(0, PlayerMetaData.GetCoins());   // the cloud slot was reset too
 	}
 
 	[Fact]
@@ -41,7 +48,8 @@ public class ExtrasTests
 		try
 		{
 			Play.Start();
-			Play.Do("gui Level Arranger");
+			Play.Do("gui Level Arranger", "gui CheckScenes", "run 1");
+			Assert.Contains("Checking Scenes: All OK", Host.GUILabels);   // town 2 has no intro
 			Assert.Equal("2", Host.GUIFields["Town Num"]);
 			Assert.Equal("PostLv1", Host.GUIFields["Level Post-Scene"]);
 			Play.Do("type Town Num 3", "gui Update", "type Town Scene#3 Title", "type Intro Scene#3 Nowhere",
