@@ -61,17 +61,18 @@ public class EndScreenController : MonoBehaviour {
 
 			// Each record is kept on its own, so a run can set a new best time without beating the
 			// best score.
-			if(PlayerPrefs.GetInt("HiScore" , 0) < EndlessMainMenu.currScore)
+			if(SaveManager.instance.saveData.endlessSave.HiScore < EndlessMainMenu.currScore)
 			{
 				PlayerPrefs.SetInt("HiScore" , EndlessMainMenu.currScore);
 				SaveManager.instance.saveData.endlessSave.HiScore = EndlessMainMenu.currScore;
 			}
 
-			if(PlayerPrefs.GetInt("HiScoreTime" , 0) < EndlessMainMenu.currTime)
+			if(SaveManager.instance.saveData.endlessSave.HiScoreTime < EndlessMainMenu.currTime)
 			{
 				PlayerPrefs.SetInt("HiScoreTime" , EndlessMainMenu.currTime);
 				SaveManager.instance.saveData.endlessSave.HiScoreTime = EndlessMainMenu.currTime;
 			}
+			SaveManager.instance.SaveToCloud();
 		}
 
 		state = STATE.LOSE;

@@ -177,19 +177,19 @@ public class PlayerMetaData {
 
     /// <summary>
     /// Local prefs are read first, then cloud save values overwrite them when available. currTown
-    /// is worked out before the cloud override, so it follows the local town index. Reloading also
+    /// is worked out after the cloud override, so it follows the town index in use. Reloading also
     /// clears the skill dictionary.
     /// </summary>
     public void InitData(){
         currLevelIdx = PlayerPrefs.GetInt("currLevelIdx", currLevelIdx);
         currTownIdx = PlayerPrefs.GetInt("currTownIdx", currTownIdx);
-        currTown = LevelProgression.S_GetTownScene(currTownIdx);
         coins = PlayerPrefs.GetInt("playerCoins", coins);
         if(SaveManager.instance && SaveManager.instance.saveData != null && SaveManager.instance.saveData.playerMetaSave != null){
             currLevelIdx = SaveManager.instance.saveData.playerMetaSave.currLevelldx;
             currTownIdx = SaveManager.instance.saveData.playerMetaSave.currTownIdx;
             coins = SaveManager.instance.saveData.playerMetaSave.playerCoins;
         }
+        currTown = LevelProgression.S_GetTownScene(currTownIdx);
         skillDict = new Dictionary<string, int>();
     }
 

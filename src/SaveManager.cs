@@ -25,6 +25,10 @@ public class SaveManager : MonoBehaviour
 		}
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+		// Until a cloud load brings data, the save data holds the local progress.
+		saveData.playerMetaSave.currLevelldx = PlayerPrefs.GetInt("currLevelIdx", 0);
+		saveData.playerMetaSave.currTownIdx = PlayerPrefs.GetInt("currTownIdx", 0);
+		saveData.playerMetaSave.playerCoins = PlayerPrefs.GetInt("playerCoins", 0);
 		GoogleCloudSystem.MergeCompleted += MergeCompleted;
 	}
 

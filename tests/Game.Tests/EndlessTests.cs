@@ -90,18 +90,36 @@ public class EndlessTests
 	public void BestScoreAndBestTimeAreKeptApart()
 	{
 		Play.Start();
-		PlayerPrefs.SetInt("HiScore", 1000);   // a score no short run beats
+		Saved.HiScore = 1000;   // a score no short run beats
 		StartEndless();
 		PlayUntilLost(false);
-		Assert.Equal((0, EndlessMainMenu.currTime), (Saved.HiScore, Saved.HiScoreTime));
+		Assert.Equal((1000, EndlessMainMenu.currTime), (Saved.HiScore, Saved.HiScoreTime));
 
-		PlayerPrefs.SetInt("HiScore", 0);
-		PlayerPrefs.SetInt("HiScoreTime", 1000);   // now a time no short run beats
-		int firstTime = EndlessMainMenu.currTime;
+		Saved.HiScore = 0;
+		Saved.HiScoreTime = 1000;   // now a time no short run beats
 		Play.Do("click Retry", "wait 3", "click TapToContinue", "run 2");
 		PlayUntilLost(false);
-		Assert.Equal((EndlessMainMenu.currScore, firstTime), (Saved.HiScore, Saved.HiScoreTime));
-		Assert.Equal(1000, PlayerPrefs.GetInt("HiScoreTime"));
+		Assert.Equal((EndlessMainMenu.currScore, 1000), (Saved.HiScore, Saved.HiScoreTime));
+	}
+
+	[Fact]
+	public void TheRecordGoesToTheCloudAndOnlyABetterScoreReplacesIt()
+	{
+		Play.Start();
+		StartEndless();
+		PlayUntilLost(true);
+		int best = EndlessMainMenu.currScore;
+		Play.Restart();
+		Play.Do("load EndlessMenu");
+		Assert.Equal(best.ToString(), HiScore);
+
+		PlayerPrefs.DeleteAll();   // a fresh install: the record is in the cloud only
+		Play.Restart();
+		StartEndless();
+		PlayUntilLost(false);
+		Assert.True(EndlessMainMenu.currScore < best);
+		Play.Do("load EndlessMenu");
+		Assert.Equal(best.ToString(), HiScore);
 	}
 
 	[Fact]

@@ -89,6 +89,29 @@ public class ProgressionTests
 	}
 
 	[Fact]
+	public void LocalProgressStandsUntilACloudLoadBringsDataThenTheCloudTownIsUsed()
+	{
+		Play.Start();
+		PlayerMetaData.AddCoins(50);
+		PlayerMetaData.playerMetaData.currLevelIdx = 1;
+		PlayerMetaData.SavePlayerData();
+		Directory.Delete(Path.Combine(Application.persistentDataPath, "SavedGames"), true);   // never signed in
+		Play.Restart();
+		EnterTown();
+		Assert.Equal("50", Play.Label("Coins"));
+		Assert.True(GameObject.Find("QuestPage2").GetComponent<UIWidget>().isVisible);
+
+		PlayerMetaData.playerMetaData.currTownIdx = 1;
+		PlayerMetaData.SavePlayerData();
+		PlayerPrefs.DeleteAll();
+		Play.Restart();
+		Play.Do("tap", "wait 3", "click PlayLv1", "wait 3", "click TapToContinue", "run 2");
+		Assert.Equal("inGameLv3", Play.Scene);
+		Play.Do("click PauseButton", "click QuitButton", "wait 3", "click TapToContinue", "run 2");
+		Assert.Equal("Town2", Play.Scene);
+	}
+
+	[Fact]
 	public void ResetNeedsTheExactWordThenClearsProgress()
 	{
 		Play.Start();
