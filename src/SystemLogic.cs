@@ -43,6 +43,7 @@ public class SystemLogic : MonoBehaviour
 
     protected void FixedUpdate()
     {
+        if (player) { weapon = player.animate.weapon; weapon1 = player.animate.weapon1; }
         // Dead enemies leave the list once their death clip is over; the living are pushed off the
         // crystal and given to idle towers that have them in range.
         for (int i = enemyList.Count - 1; i >= 0; --i)
@@ -52,6 +53,15 @@ public class SystemLogic : MonoBehaviour
             enemyList[i].collision.CheckCollision(crystalCollider);
             foreach (Tower tower in towerList)
                 if (tower && !tower.GotTarget() && tower.InRange(enemyList[i].transform.position)) { tower.SetTarget(enemyList[i]); }
+            // A weapon overlapping a body while its swing deals damage hits it; the hit's invisible
+            // window keeps one swing from landing every step.
+            Enemy enemy = enemyList[i];
+            foreach (Weapon w in new[] { weapon, weapon1 })
+                if (w && player.animate.OnAttackDamage() && !enemy.animate.OnInvisible() && w.GetComponent<Collider>().bounds.Intersects(enemy.collision.GetCollider().bounds))
+                { enemy.hp.GetDamage(w.strength); enemy.animate.Hit(player.transform.position); Instantiate(hitParticle, enemy.transform.position, enemy.transform.rotation); }
+            Weapon enemyWeapon = enemy.animate.weapon;
+            if (enemy.animate.OnAttackDamage() && !player.animate.OnInvisible() && enemyWeapon.GetComponent<Collider>().bounds.Intersects(player.collision.GetCollider().bounds))
+            { player.hp.GetDamage(enemyWeapon.strength); player.animate.Hit(enemy.transform.position); }
         }
         // A pressed sell button sells its stand's tower for the tower's value; the tower's slot in
         // towerList stays, so IDs keep matching their indexes.
@@ -63,6 +73,9 @@ public class SystemLogic : MonoBehaviour
             Destroy(sold.gameObject);
             towerSeller.EndSale();
         }
+        // A dead player comes back after respawnDuration.
+        onDeath = player && player.IsDeath();
+        if (onDeath && (respawnTimer += Time.deltaTime) >= respawnDuration) { player.Revive(); respawnTimer = 0f; }
     }
 
     public bool EnemyClear()

@@ -55,7 +55,7 @@ public class GridTests
 	{
 		Level("Level1");
 		LimitedRegenHealth hp = C<MyPlayer>("Player").hp;
-		hp.GetDamage(40f);	// nothing in the prototype hurts the player; health 60, regen ceiling 80
+		hp.GetDamage(40f);	// health 60, regen ceiling 80
 		Assert.Equal(50f, C<BarUI>("HPBar").centerBar.Scale.x, 2);
 		Assert.Equal(70f, C<BarUI>("RegenBar").centerBar.Scale.x, 2);
 		Assert.Equal(10, C<BarUI>("RegenBar").leftBar.Width);
@@ -63,6 +63,40 @@ public class GridTests
 		Tap(1280f - 40f * 1.125f, 520f * 1.125f);	// RestoreButton heals 30
 		Assert.InRange(hp.currentHealth, 90f, 91f);
 		Assert.Equal(80f, C<BarUI>("HPBar").centerBar.Scale.x);	// past 90 the right quad takes over
+	}
+
+	[Fact]
+	public void EnemySwordsHurtThePlayerWhoseLightAttacksKillTheFirstWave()
+	{
+		Level("Level1");
+		LimitedRegenHealth hp = C<MyPlayer>("Player").hp;
+		for (int i = 0; i < 300 && hp.currentHealth == 100f; i++) Play.Do("run 1");
+		Assert.InRange(hp.currentHealth, 90f, 90.1f);	// the first enemy's sword (10) turns the player to it
+		Assert.Equal(95f, hp.GetMaxRegen());	// the regen ceiling loses half the damage
+		Enemy[] wave = Logic.enemyList.ToArray();
+		Assert.Equal(2, wave.Length);
+		HashSet<float> seen = new HashSet<float>();
+		for (int i = 0; i < 20; i++) { Play.Do("key RightControl", "wait 0.3"); if (wave[0]) seen.Add(wave[0].hp.currentHealth); }
+		Assert.Contains(20f, seen);	// a swing takes 10 once, not at every step
+		Assert.True(wave.All(e => e == null));	// killed without a tower
+		Play.Do("wait 2");
+		Assert.True(hp.currentHealth < 100f && hp.currentHealth == hp.GetMaxRegen());
+		Tap(1280f - 40f * 1.125f, 520f * 1.125f);	// RestoreButton heals 30
+		Assert.Equal(100f, hp.currentHealth);
+	}
+
+	[Fact]
+	public void GridPlayerLeftToTheBossDiesAndComesBackAfterRespawnDuration()
+	{
+		Level("Level2");
+		MyPlayer player = C<MyPlayer>("Player");
+		for (int i = 0; i < 900 && !player.animate.OnDeath(); i++) Play.Do("run 1");
+		Assert.Equal(0f, player.hp.currentHealth);
+		Play.Do("wait 3.5");	// the die clip (1 s), then respawnDuration (3 s)
+		Assert.True(player.animate.OnDeath());
+		Play.Do("wait 1");
+		Assert.False(player.animate.OnDeath());
+		Assert.Equal(100f, player.hp.currentHealth);
 	}
 
 	[Fact]
