@@ -43,7 +43,11 @@ public class SystemLogic : MonoBehaviour
 
     protected void FixedUpdate()
     {
-        if (player) { weapon = player.animate.weapon; weapon1 = player.animate.weapon1; }
+        if (player)
+        {
+            weapon = player.animate.weapon;
+            weapon1 = player.animate.weapon1;
+        }
         // Dead enemies leave the list once their death clip is over; the living are pushed off the
         // crystal and given to idle towers that have them in range.
         for (int i = enemyList.Count - 1; i >= 0; --i)
@@ -57,11 +61,20 @@ public class SystemLogic : MonoBehaviour
             // window keeps one swing from landing every step.
             Enemy enemy = enemyList[i];
             foreach (Weapon w in new[] { weapon, weapon1 })
+            {
                 if (w && player.animate.OnAttackDamage() && !enemy.animate.OnInvisible() && w.GetComponent<Collider>().bounds.Intersects(enemy.collision.GetCollider().bounds))
-                { enemy.hp.GetDamage(w.strength); enemy.animate.Hit(player.transform.position); Instantiate(hitParticle, enemy.transform.position, enemy.transform.rotation); }
+                {
+                    enemy.hp.GetDamage(w.strength);
+                    enemy.animate.Hit(player.transform.position);
+                    Instantiate(hitParticle, enemy.transform.position, enemy.transform.rotation);
+                }
+            }
             Weapon enemyWeapon = enemy.animate.weapon;
             if (enemy.animate.OnAttackDamage() && !player.animate.OnInvisible() && enemyWeapon.GetComponent<Collider>().bounds.Intersects(player.collision.GetCollider().bounds))
-            { player.hp.GetDamage(enemyWeapon.strength); player.animate.Hit(enemy.transform.position); }
+            {
+                player.hp.GetDamage(enemyWeapon.strength);
+                player.animate.Hit(enemy.transform.position);
+            }
         }
         // A pressed sell button sells its stand's tower for the tower's value; the tower's slot in
         // towerList stays, so IDs keep matching their indexes.
@@ -75,7 +88,15 @@ public class SystemLogic : MonoBehaviour
         }
         // A dead player comes back after respawnDuration.
         onDeath = player && player.IsDeath();
-        if (onDeath && (respawnTimer += Time.deltaTime) >= respawnDuration) { player.Revive(); respawnTimer = 0f; }
+        if (onDeath)
+        {
+            respawnTimer += Time.deltaTime;
+            if (respawnTimer >= respawnDuration)
+            {
+                player.Revive();
+                respawnTimer = 0f;
+            }
+        }
     }
 
     public bool EnemyClear()

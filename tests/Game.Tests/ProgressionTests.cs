@@ -114,8 +114,8 @@ public class ProgressionTests
 		PlayerMetaData.SavePlayerData();
 		PlayerPrefs.DeleteAll();
 		Play.Restart();
-		Play.Do("tap", "wait 3", "click PlayLv1", "wait 3", "click TapToContinue", "run 2");
-		Assert.Equal("inGameLv3", Play.Scene);
+		Play.Do("tap", "wait 3", "click PlayLv2", "wait 3", "click TapToContinue", "run 2");
+		Assert.Equal("inGameLv4", Play.Scene);
 		Play.Do("click PauseButton", "click QuitButton", "wait 3", "click TapToContinue", "run 2");
 		Assert.Equal("Town2", Play.Scene);
 	}
