@@ -48,6 +48,32 @@ public class BaseDOController : MonoBehaviour
 		screenRect.height = Screen.height;
 	}
 	
+	/// <summary>
+	/// Progression is reset before PlayerPrefs are wiped, so whatever that reset writes to
+	/// PlayerPrefs is deleted as well; the save data is replaced with a fresh one and uploaded, and
+	/// the running game takes it.
+	/// </summary>
+	protected void ResetEverything()
+	{
+		PlayerMetaData.ResetLevelProgression(true);
+		PlayerPrefs.DeleteAll();
+		SaveManager.instance.saveData = new SaveData();
+		SaveManager.instance.SaveToCloud();
+		ApplyToGame();
+	}
+	
+	/// <summary>
+	/// The running game takes the saved values: progress and coins, and the move set.
+	/// </summary>
+	protected void ApplyToGame()
+	{
+		if(PlayerMetaData.playerMetaData != null)
+		{
+			PlayerMetaData.playerMetaData.InitData();
+		}
+		SkillProgression.ResetActions();
+	}
+	
 	private void OnGUI()
 	{
 		if(showing && updateGUIDelegate != null)
@@ -81,19 +107,9 @@ public class DevOptions : BaseDOController {
 		
 		GUILayout.Label(messages);
 		GUILayout.BeginHorizontal();
-		// Progression is reset before PlayerPrefs are wiped, so whatever that reset writes to
-		// PlayerPrefs is deleted as well.
 		if(GUILayout.Button("Reset Everything"))
 		{
-			PlayerMetaData.ResetLevelProgression(true);
-			PlayerPrefs.DeleteAll();
-			SaveManager.instance.saveData = new SaveData();
-			SaveManager.instance.SaveToCloud();
-			if(PlayerMetaData.playerMetaData != null)
-			{
-				PlayerMetaData.playerMetaData.InitData();
-			}
-			SkillProgression.ResetActions();
+			ResetEverything();
 		}
 		GUILayout.EndHorizontal();
 		

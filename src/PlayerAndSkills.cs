@@ -85,18 +85,6 @@ public class PlayerAndSkills : BaseDOController
         }
     }
 
-    /// <summary>
-    /// The running game takes the saved values: progress and coins, and the move set.
-    /// </summary>
-    protected void ApplyToGame()
-    {
-        if (PlayerMetaData.playerMetaData != null)
-        {
-            PlayerMetaData.playerMetaData.InitData();
-        }
-        SkillProgression.ResetActions();
-    }
-
     protected void Update()
     {
 
@@ -178,15 +166,7 @@ public class PlayerAndSkills : BaseDOController
         GUILayout.BeginHorizontal();
         if (GUILayout.Button("Reset Everything"))
         {
-            // Clears local progress and the SaveManager data, then uploads the fresh data.
-            PlayerMetaData.ResetLevelProgression(true);
-            PlayerPrefs.DeleteAll();
-            if (SaveManager.instance)
-            {
-                SaveManager.instance.saveData = new SaveData();
-                SaveManager.instance.SaveToCloud();
-            }
-            ApplyToGame();
+            ResetEverything();
         }
         if (GUILayout.Button("Reload"))
         {

@@ -38,16 +38,16 @@ public class SystemLogic : MonoBehaviour
         // divide by zero.
         respawnDuration /= deathDelayFactor;
         onDeath = false;
-        
-    }
-
-    protected void FixedUpdate()
-    {
         if (player)
         {
             weapon = player.animate.weapon;
             weapon1 = player.animate.weapon1;
         }
+    }
+
+    protected void FixedUpdate()
+    {
+        Weapon[] weapons = { weapon, weapon1 };
         // Dead enemies leave the list once their death clip is over; the living are pushed off the
         // crystal and given to idle towers that have them in range.
         for (int i = enemyList.Count - 1; i >= 0; --i)
@@ -60,7 +60,7 @@ public class SystemLogic : MonoBehaviour
             // A weapon overlapping a body while its swing deals damage hits it; the hit's invisible
             // window keeps one swing from landing every step.
             Enemy enemy = enemyList[i];
-            foreach (Weapon w in new[] { weapon, weapon1 })
+            foreach (Weapon w in weapons)
             {
                 if (w && player.animate.OnAttackDamage() && !enemy.animate.OnInvisible() && w.GetComponent<Collider>().bounds.Intersects(enemy.collision.GetCollider().bounds))
                 {
