@@ -87,7 +87,7 @@ public static class Program
 		Host.Frame(Frame);
 	}
 
-	/// <summary>What the game shows: the scene's name, labels, bars, texts and panels, where things stand and face, doors.</summary>
+	/// <summary>What the game shows: the scene's name, labels, bars, texts and panels, where things stand and face, grid enemies' health, doors.</summary>
 	public static string State()
 	{
 		string s = "Scene: " + Application.loadedLevelName + (Time.timeScale != 1f ? "  (time scale " + Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "");
@@ -108,6 +108,8 @@ public static class Program
 			.Concat(UnityEngine.Object.FindObjectsOfType<MouseLook>().Select(m => m.transform))
 			.Concat(UnityEngine.Object.FindObjectsOfType<Worldmap>().Select(w => w.transform)).Where(t => t != null).Distinct())
 			s += "\n  " + t.name + " at " + t.position + " facing " + t.eulerAngles;
+		foreach (Enemy e in UnityEngine.Object.FindObjectsOfType<Enemy>())
+			s += "\n  " + e.name + " at " + e.transform.position + " health " + e.hp.currentHealth.ToString("0.#", CultureInfo.InvariantCulture);
 		foreach (Door d in UnityEngine.Object.FindObjectsOfType<Door>()) s += "\n  " + d.name + ": " + (d.GetComponent<Collider>().enabled ? "closed" : "open");
 		foreach (string g in Host.GUILabels) s += "\n  gui " + g;
 		if (Host.Sounds.Count > 0) s += "\n  sounds: " + string.Join(", ", Host.Sounds.Skip(Math.Max(0, Host.Sounds.Count - 5)));
