@@ -227,7 +227,8 @@ public class AnimationManager : MonoBehaviour {
 				onAttack = false;
 				onStun = true;
 			} else if (currentState == CharacterState.Dash) {
-				GetComponent<Animation>().CrossFade("hit");
+				currAtkAnim = "dodgeF";
+				GetComponent<Animation>().CrossFade(currAtkAnim);
 				onAttack = true;
 				onStun = false;
 			}
@@ -452,6 +453,8 @@ public class AnimationManager : MonoBehaviour {
 			onInvisible = true;
 			
 			lastDeathTimer = 0.0f;
+			// The hit clip that Play("die") stops must not read as a finished stun in Update.
+			lastStunTimer = 0.0f;
 			attackDelayTimer = 0.0f;
 			invisibleTimer = 0;
 			attackCount = 1;
@@ -549,10 +552,11 @@ public class AnimationManager : MonoBehaviour {
 			}
 		}
 		
-		// Both flags are cleared even when the state did not change, so this also aborts an attack
-		// or stun while already idle or running.
+		// Both flags and the skill are cleared even when the state did not change, so this also
+		// aborts an attack, skill or stun while already idle or running.
 		onAttack = false;
 		onStun = false;
+		skillInUse = string.Empty;
 	}
 
 	public float GetAttackDelayTimer() {

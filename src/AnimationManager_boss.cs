@@ -416,10 +416,10 @@ public class AnimationManager_boss : MonoBehaviour
 		}
 		else
 		{
-			if (attackCount < 3)
+			if (attackCount > 0 && attackCount < 3)
 			{
 				// The next combo hit can be chained only after 60% of the current clip has played,
-				// and only if the next clip exists. The combo is capped at attack3.
+				// and only if the next clip exists. The combo is capped at attack3; a skill swing (-1) has none.
 				if (GetComponent<Animation>()["attack" + attackCount].time > GetComponent<Animation>()["attack" + attackCount].length * 0.6f
 				&& GetComponent<Animation>()["attack" + (1 + attackCount)])
 				{

@@ -46,7 +46,7 @@ public class BaseEffect : MonoBehaviour {
 			updateDelegate += UpdateTick;
 		}
 		// Calls run in the order added: duration, then tick, then OnUpdate. If duration runs out,
-		// EndMe clears the chain while it is still being invoked.
+		// EndMe clears the chain while it is still being invoked, so the later steps check markForDeath.
 		updateDelegate += OnUpdate;
 
 		if (effect.vfx != null) {
@@ -101,6 +101,10 @@ public class BaseEffect : MonoBehaviour {
 	/// Updates the tick.
 	/// </summary>
 	void UpdateTick() {
+		// EndMe has already fired the ticks of the final frame.
+		if (markForDeath) {
+			return;
+		}
 		tickTimer -= Time.deltaTime;
 		if (tickTimer <= 0) {
 			// Adding to the timer keeps the tick rate steady when a frame overshoots. For example,
@@ -411,7 +415,7 @@ public class EffectAtkUp : BaseEffect {
 
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "ATK +"
-					+ Mathf.RoundToInt((1f-frac)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(frac*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -538,7 +542,7 @@ public class EffectShield : BaseEffect {
 
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "DMG RESIST +"
-					+ Mathf.RoundToInt((1f-frac)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(frac*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -580,7 +584,7 @@ public class EffectSpeedUp : BaseEffect {
 
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "SPD +"
-					+ Mathf.RoundToInt((1f-frac)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(frac*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -627,8 +631,10 @@ public class EffectVanish : BaseEffect {
 	
 	protected override void OnUpdate () {
 		// This is set again every frame so that any other code turning targeting back on during
-		// the effect is overridden.
-		loc.canTowerTarget = false;
+		// the effect is overridden; not after OnEnd has turned it back on.
+		if (!markForDeath) {
+			loc.canTowerTarget = false;
+		}
 	}
 	#endregion
 }
@@ -673,7 +679,7 @@ public class EffectAtkBreak : BaseEffect {
 		loc.statMods.atk *= 1 - atkFrac;
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "ATK -"
-					+ Mathf.RoundToInt((1f-atkFrac)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(atkFrac*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -827,7 +833,7 @@ public class EffectFreeze : BaseEffect {
 		loc.statMods.movespeed *= (1 - slowFract);
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "SPD -"
-					+ Mathf.RoundToInt((1f-slowFract)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(slowFract*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -994,7 +1000,7 @@ public class EffectSlow : BaseEffect {
 		loc.statMods.movespeed *= (1 - slowFract);
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "SPD -"
-					+ Mathf.RoundToInt((1f-slowFract)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(slowFract*100) +  "%", effectData.textColor);
 		}
 	}
 	
@@ -1090,7 +1096,7 @@ public class EffectVulnerable : BaseEffect {
 		loc.statMods.dmgReceived *= 1 + vulFrac;
 		if (effectData.showText) {
 			InGameUIController.ShowHUDText(this.transform, "DMG RECEIVED +"
-					+ Mathf.RoundToInt((1f+vulFrac)*100) +  "%", effectData.textColor);
+					+ Mathf.RoundToInt(vulFrac*100) +  "%", effectData.textColor);
 		}
 	}
 	

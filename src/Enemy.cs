@@ -107,7 +107,7 @@ public class Enemy : MonoBehaviour
                 if (animate.hitParticle != null)
                     target = Instantiate(
                         animate.hitParticle,
-                        transform.position,
+                        obj.transform.position,
                         transform.rotation
                     ) as GameObject;
 

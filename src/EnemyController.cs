@@ -424,7 +424,10 @@ public class EnemyController : CreatureController
 
                 if (Vector3.Angle(forward, atkDir) < atkAngle)
                 {
-                    // Randomize attacks and cooldowns
+                    // Randomize attacks and cooldowns; without any, the default "attack1" is used
+                    if (enemyattacks.Length == 0) {
+                      animController.EcAtkInput("attack1");
+                    }
                     for (int i = Random.Range(0, enemyattacks.Length); i < enemyattacks.Length; i++) {
                       if (enemyattacks[i].timer <= 0) {
                         animController.EcAtkInput(enemyattacks[i].animation);
@@ -451,6 +454,7 @@ public class EnemyController : CreatureController
         {
             currState = ENEMYSTATE.ASSAULTCRYSTAL;
             navMeshAgent.SetDestination(GetDestination());
+            navMeshAgent.Resume();
             target = CrystalController.GetCrystalLOC();
         }
 
@@ -516,6 +520,7 @@ public class EnemyController : CreatureController
             navMeshAgent.updatePosition = true;
             Vector3 destination = (transform.position - target.transform.position).normalized * kiteRange + transform.position;
             navMeshAgent.SetDestination ( destination );
+            navMeshAgent.Resume();
         }
 
         // Kiting ends once the destination is reached or the enemy is kiteRange away from the

@@ -227,8 +227,8 @@ public class EnemyMovement : MonoBehaviour
 	                if (!animate.OnAttack() && animate.GetAttackDelayTimer() <= 0.0f)
 	                {
 	                    Enemy enemy = (Enemy)GetComponent(typeof(Enemy));
-	                    // Выстрел в сторону игрока
-	                    enemy.ShootPlayer(player.transform.position);
+	                    // Выстрел в сторону цели
+	                    enemy.ShootPlayer(target);
 	                }
 					// The shot is fired before Attack() sets onAttack, so one projectile is
 					// launched per combo start.

@@ -161,6 +161,7 @@ public class LOAnimationController : MonoBehaviour {
 		} else {
 			legacyHitTimer.use = false;
 			legacySoundTimer.use = false;
+			DeActivateRedBox();
 			currAnimation = actionId;
 			if (act != null) {
 				GetComponent<Animation>().CrossFade(act.animation);

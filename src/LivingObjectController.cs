@@ -92,7 +92,7 @@ public class LivingObjectController : MonoBehaviour {
 		// With an Animator, the hit list is kept across the normal combo attacks so each target is
 		// hit only once per chain; every other attack, and deactivation, clears it.
 		if (val) {
-			if (loac.animator != null && !loac.IsNormalAttack()) {
+			if (loac != null && loac.animator != null && !loac.IsNormalAttack()) {
 				ClearHittedList();
 			}
 		} else {

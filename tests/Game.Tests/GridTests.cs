@@ -75,6 +75,11 @@ public class GridTests
 		Assert.Equal(95f, hp.GetMaxRegen());	// the regen ceiling loses half the damage
 		Enemy[] wave = Logic.enemyList.ToArray();
 		Assert.Equal(2, wave.Length);
+		wave[1].animate.Hit(Pos("Player"));
+		Play.Do("run 3");
+		wave[1].hp.GetDamage(30f);	// killed, as by a tower's shot, while the hit clip plays
+		Play.Do("run 5");
+		Assert.Equal(CharacterState.Die, wave[1].animate.GetState());	// the die clip is not cut off
 		HashSet<float> seen = new HashSet<float>();
 		for (int i = 0; i < 20; i++) { Play.Do("key RightControl", "wait 0.3"); if (wave[0]) seen.Add(wave[0].hp.currentHealth); }
 		Assert.Contains(20f, seen);	// a swing takes 10 once, not at every step
@@ -97,6 +102,15 @@ public class GridTests
 		Play.Do("wait 1");
 		Assert.False(player.animate.OnDeath());
 		Assert.Equal(100f, player.hp.currentHealth);
+
+		Level("Level2");
+		player = C<MyPlayer>("Player");
+		Play.Do("wait 1.5");
+		Tap(1111f, 135f);	// AttackSkill in the carousel's centre, then a hit cuts it short
+		player.animate.Hit(Pos("Boss"));
+		Play.Do("wait 1", "key RightControl");
+		for (int i = 0; i < 60 && player.animate.OnAttack(); i++) Play.Do("run 1");
+		Assert.False(player.animate.OnStun());	// the light attack after it ends by itself, before the boss's next hit
 	}
 
 	[Fact]
@@ -115,6 +129,8 @@ public class GridTests
 		for (int i = 0; i < 300 && !shot; i++) { Play.Do("run 1"); shot = Go("EnemyShot(Clone)") != null; }
 		Assert.True(shot);
 		Assert.InRange(Vector3.Distance(first.transform.position, Pos("Crystal")), 0.85f, 0.95f);	// attack range + crystal radius
+		Play.Do("wait 0.5");
+		Near(Pos("Crystal"), Pos("HitSpark(Clone)"));	// the shot lands on the crystal
 		Play.Do("wait 4");
 		Enemy second = Logic.enemyList[1];
 		Vector3 a = first.transform.position, b = second.transform.position;

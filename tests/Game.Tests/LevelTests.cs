@@ -89,6 +89,25 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void EnemiesKiteAwayFromATooCloseTargetAndAttackWithTheDefaultMove()
+	{
+		Level();
+		Play.Do("wait 1");
+		EnemyController slime = Enemies.Single();
+		slime.kiteRange = 1.5f;
+		Vector3 crystal = GameObject.Find("Crystal").transform.position;
+		for (int i = 0; i < 300 && slime.currState != EnemyController.ENEMYSTATE.KITETARGET; i++) Play.Do("run 1");
+		float far = 0f;
+		for (int i = 0; i < 30; i++) { Play.Do("run 1"); far = Mathf.Max(far, Vector3.Distance(slime.transform.position, crystal)); }
+		Assert.True(far > 1.4f);
+
+		Level();
+		GameObject.Find("WaveController").GetComponent<WaveController>().waves[0].waveGroup[0].mobPrefabs[0].GetComponent<EnemyController>().enemyattacks = new EnemyController.Attacks[0];
+		Play.Do("wait 6");
+		Assert.True(CrystalController.GetCurrHP() < CrystalController.GetMaxHP());
+	}
+
+	[Fact]
 	public void KilledEnemiesDropPickupsThatReachThePlayer()
 	{
 		Level();
@@ -219,12 +238,24 @@ public class LevelTests
 		Assert.True(slime.GetIsStunned());
 		Play.Do("wait 0.6");
 		Assert.False(slime.GetIsStunned());
+		Vector3 at = slime.transform.position;
+		Play.Do("wait 0.3");
+		Assert.NotEqual(at, slime.transform.position);   // back on its way to the crystal
 
 		slime.GetStats().resistances = new[] { (Resistance)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Resistance)) };
 		slime.GetStats().resistances[0].effect = AtkEffects.EFFECT.STUN; slime.GetStats().resistances[0].value = 1f;
 		slime.Damage(1, Vector3.zero, new[] { Effect(AtkEffects.EFFECT.STUN, 0.5f) });
 		Play.Do("run 1");
 		Assert.False(slime.GetIsStunned());
+
+		// A vanish ends with the slime targetable again; a poison of just under 2 s ticks twice.
+		slime.Damage(0, Vector3.zero, new[] { Effect(AtkEffects.EFFECT.VANISH, 0.5f) });
+		Play.Do("wait 0.6");
+		Assert.True(slime.canTowerTarget);
+		int hp = slime.GetCurrentHp();
+		slime.Damage(0, Vector3.zero, new[] { Effect(AtkEffects.EFFECT.POISON, 1.98f, 1f) });
+		Play.Do("wait 2.5");
+		Assert.Equal(hp - 2, slime.GetCurrentHp());
 
 		LivingObjectController crystal = CrystalController.GetCrystalLOC();
 		crystal.Damage(1, Vector3.zero, new[] { Effect(AtkEffects.EFFECT.STUN, 0.5f) });
