@@ -12,8 +12,9 @@ public class GoogleCloudSystem
 {
 	private static GoogleCloudSystem _instance;
 	/// <summary>
-	/// One flag decides whether SavedGameOpened writes or reads. A load started while a save is
-	/// still opening changes the flag, so that save will read instead.
+	/// Decides whether SavedGameOpened writes or reads; each open request sets it when its own
+	/// callback runs, so a load started while a save is still opening does not turn that save
+	/// into a read.
 	/// </summary>
 	private bool m_saving = false;
 
@@ -61,17 +62,15 @@ public class GoogleCloudSystem
 	public void LoadFromCloud () {
 		Debug.Log ("Loading game progress from the cloud.");
 		// Loading does not check sign-in, unlike saving.
-		m_saving = false;
 		((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution (m_saveName, DataSource.ReadCacheOrNetwork,
-		                                                                                  ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+		                                                                                  ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { m_saving = false; SavedGameOpened (status, game); });
 	}
 
 	public void SaveToCloud () {
 		if (Authenticated) {
 			Debug.Log ("Saving progress to the cloud... filename: " + m_saveName);
-			m_saving = true;
 			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution (m_saveName, DataSource.ReadCacheOrNetwork,
-			                                                                                  ConflictResolutionStrategy.UseLongestPlaytime, SavedGameOpened);
+			                                                                                  ConflictResolutionStrategy.UseLongestPlaytime, (status, game) => { m_saving = true; SavedGameOpened (status, game); });
 		} else {
 			Debug.Log ("Not authenticated!");
 		}
@@ -153,10 +152,9 @@ public class GoogleCloudSystem
 		if (savedGameClient != null) {
 			savedGameClient.ShowSelectSavedGameUI (user.userName + "'s saves", maxNumToDisplay, allowCreateNew, allowDelete,
 			                                       (SelectUIStatus status, ISavedGameMetadata saveGame) => {
-				// Cancelling or an error reopens the dialog, so the user cannot close it without
-				// choosing a save.
+				// Cancelling or an error closes the dialog; only a chosen save reaches the callback.
 				if (status != SelectUIStatus.SavedGameSelected) {
-					ShowSaveSystemUI (user, callback);
+					return;
 				} else {
 					if (callback != null) {
 						callback (status, saveGame);
