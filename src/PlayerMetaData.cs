@@ -129,7 +129,8 @@ public class PlayerMetaData {
 
     /// <summary>
     /// The first return to each town loads its first-enter scene and sets the intro_town flag both
-    /// in PlayerPrefs and in the cloud save, so later visits load the normal scene.
+    /// in PlayerPrefs and, when a SaveManager exists, in the cloud save, so later visits load the
+    /// normal scene.
     /// </summary>
     public static void ReturnToTown(){
         CheckAndGenerateSingleton();
@@ -138,7 +139,7 @@ public class PlayerMetaData {
         string townScene = LevelProgression.S_GetTownScene(playerMetaData.currTownIdx);
         if(value==0){
             PlayerPrefs.SetInt("intro_town" + playerMetaData.currTownIdx, 1);
-            SaveManager.instance.saveData.playerMetaSave.intro_town.Set("intro_town" + playerMetaData.currTownIdx, 1);
+            if(SaveManager.instance) SaveManager.instance.saveData.playerMetaSave.intro_town.Set("intro_town" + playerMetaData.currTownIdx, 1);
             townScene = LevelProgression.S_GetTownSceneFirstEnter(playerMetaData.currTownIdx);
         }
         SceneLoaderController.LoadScene(townScene, true, false);
@@ -282,10 +283,11 @@ public class PlayerMetaData {
                 currTown = LevelProgression.S_GetTownScene(currTownIdx);
             }
         }
-        // Saved locally and into the cloud save data, but no upload happens until SavePlayerData
-        // runs.
+        // Saved locally and, when a SaveManager exists, into the cloud save data, but no upload
+        // happens until SavePlayerData runs.
         PlayerPrefs.SetInt("currLevelIdx", currLevelIdx);
         PlayerPrefs.SetInt("currTownIdx", currTownIdx);
+        if(!SaveManager.instance) return;
         SaveManager.instance.saveData.playerMetaSave.currLevelldx = playerMetaData.currLevelIdx;
         SaveManager.instance.saveData.playerMetaSave.currTownIdx = playerMetaData.currTownIdx;
     }

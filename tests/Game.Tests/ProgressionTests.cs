@@ -158,6 +158,18 @@ public class ProgressionTests
 	}
 
 	[Fact]
+	public void WithoutASaveManagerTheFirstReturnToTownAndAWinStillGoOn()
+	{
+		Play.Start();
+		Object.Destroy(SaveManager.instance.gameObject);
+		Play.Do("tap", "wait 3");
+		Assert.Equal("Town1Intro", Play.Scene);
+		PlayerMetaData.S_StartLevel(0, 0);
+		PlayerMetaData.S_PingWinLevel();
+		Assert.Equal(1, PlayerPrefs.GetInt("currLevelIdx"));
+	}
+
+	[Fact]
 	public void SkillsUnlockByPrerequisiteTownAndLevel()
 	{
 		Play.Start();
