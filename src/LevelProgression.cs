@@ -72,7 +72,8 @@ public class LevelProgression {
     }
 
     /// <summary>
-    /// Loads once; the demo build reads a separate progression file.
+    /// Loads once; the demo build reads a separate progression file. A file that is missing or
+    /// does not read leaves an empty progression, with no towns or levels.
     /// </summary>
     public static void InitLevelProgression()
     {
@@ -81,12 +82,12 @@ public class LevelProgression {
         if (DemoScript.instance)
         {
             Debug.Log("Loading Demo Level Progression");
-            levelProgression = (LevelProgression)XmlManager.LoadInstanceAsXml("DemoLevelProgression", typeof(LevelProgression));
+            levelProgression = (LevelProgression)XmlManager.LoadInstanceAsXml("DemoLevelProgression", typeof(LevelProgression)) ?? new LevelProgression();
         }
         else
         {
             Debug.Log("Loading Level Progression");
-            levelProgression = (LevelProgression)XmlManager.LoadInstanceAsXml("LevelProgression", typeof(LevelProgression));
+            levelProgression = (LevelProgression)XmlManager.LoadInstanceAsXml("LevelProgression", typeof(LevelProgression)) ?? new LevelProgression();
         }
     }
 	
