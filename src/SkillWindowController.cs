@@ -197,6 +197,7 @@ public class SkillWindowController : MonoBehaviour {
     protected void OnDestroy()
     {
         if (skillWindowController == this) skillWindowController = null;
+        SaveManager.OnLoadCompleted -= SaveLoadFinishEvent;
     }
 
     protected void CheckSkillBtnUnlocked()

@@ -31,6 +31,7 @@ public class ProgressionTests
 		EnterTown();
 		Play.Do("click PlayLv1", "wait 3", "click TapToContinue", "run 2");
 		Assert.Equal("inGameLv1", Play.Scene);
+		Assert.DoesNotContain(SaveManager.OnLoadCompleted.GetInvocationList(), d => d.Target is SkillWindowController);   // the town's window let go of cloud loads
 		PlayerController.GetLOC().statMods.atk = 10f;   // one blow kills
 		Play.Do("wait 2");
 		for (int i = 0; i < 30 && !GameController.GetHasWin(); i++) Play.Do("key RightControl", "wait 0.5");
