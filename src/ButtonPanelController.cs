@@ -468,12 +468,12 @@ public class ButtonPanelController : MonoBehaviour {
 		}
 		else
 		{
-			// Lerp only reaches exactly 1 once its factor reaches 1, which needs a large frame
-			// time; until then easing stays on.
+			// Snaps to 1 when within 0.001, since Lerp stalls a float step short of it.
 			Time.timeScale = Mathf.Lerp(Time.timeScale , 1 , Time.unscaledDeltaTime *  slowmoEaseOut);
-			if(Time.timeScale == 1)
+			if(Time.timeScale == 1 || Mathf.Abs(Time.timeScale - 1) < 0.001f)
 			{
 				easing = false;
+				Time.timeScale = 1;
 				GameCamera.SetMotionBlurLow();
 				GameCamera.SetColorEffectBlend(0);
 			}

@@ -145,6 +145,8 @@ public class HudTests
 		Assert.InRange(GameObject.Find("Player").transform.position.x, -0.1f, 0.1f);   // the joystick left the swipe alone
 		Play.Do("click DashButton", "wait 1");
 		Assert.True(Time.timeScale > 0.99f);
+		Play.Do("wait 2");
+		Assert.Equal(1f, Time.timeScale);   // the ease back ends on normal speed
 	}
 
 	[Fact]
