@@ -138,8 +138,9 @@ public class BarUI : MonoBehaviour
 			value = 0;
 		}
 
-		// A quad is redrawn only if the old or the new value lies in its range; values from the
-		// old reading are drawn, so the bar shows the previous state.
+		// Callers change the value before calling and pass the change undone, so observeValue is
+		// the new reading, which every quad draws, and value the old one. A quad is redrawn only
+		// if the change touches its range.
 		if (observeValue >= leftCenterBarCapacity // Already outside of range -> beyond of change range.
         || value >= leftCenterBarCapacity)  // It will be changed to different range.
         {
@@ -159,10 +160,10 @@ public class BarUI : MonoBehaviour
 			rightBar.Location = new Vector2(centerBar.Location.x + centerBar.Scale.x * 0.5f + deltaRightLocation * currentCapacityRate, rightBar.Location.y);
 		}
 
-		// leftBarCapacity <= observe <= leftCenterBarCapacity;
-		// leftBarCapacity <= value <= leftCenterBarCapacity;
-		if (observeValue < leftCenterBarCapacity && observeValue >= leftBarCapacity // Already outside of range -> beyond of change range.
-        || value < leftCenterBarCapacity && value >= leftBarCapacity)   // It will be changed to different range.
+		// The change from one value to the other overlaps leftBarCapacity..leftCenterBarCapacity,
+		// also when it jumps from the right part straight into the left one.
+		if ((observeValue < leftCenterBarCapacity || value < leftCenterBarCapacity)
+        && (observeValue >= leftBarCapacity || value >= leftBarCapacity))
 		{
             // The divisor reduces to the center part's capacity, so a rate of 1 fills the center
             // quad.

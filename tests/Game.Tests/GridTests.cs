@@ -63,6 +63,8 @@ public class GridTests
 		Tap(1280f - 40f * 1.125f, 520f * 1.125f);	// RestoreButton heals 30
 		Assert.InRange(hp.currentHealth, 90f, 91f);
 		Assert.Equal(80f, C<BarUI>("HPBar").centerBar.Scale.x);	// past 90 the right quad takes over
+		hp.GetDamage(86f);	// from the right part straight into the left one
+		Assert.Equal(0f, C<BarUI>("HPBar").centerBar.Scale.x);
 	}
 
 	[Fact]
