@@ -218,8 +218,7 @@ public class Tower : MonoBehaviour
 
     public void DecreaseValue(float amount)
     {
-        // Adds the amount just like IncreaseValue does.
-        sellValue += amount;
+        sellValue -= amount;
     }
 
     public float GetValue()
