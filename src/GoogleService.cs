@@ -87,8 +87,7 @@ public class GoogleService : MonoBehaviour {
 
 	public void Achievement02Incre()
 	{
-		// Increments the first achievement ID, despite the method's name.
-		PlayGamesPlatform.Instance.IncrementAchievement (AchivementId, 1, (bool success) => {
+		PlayGamesPlatform.Instance.IncrementAchievement (AchivementId2, 1, (bool success) => {
 			return;
 		});
 	}
