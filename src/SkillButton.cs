@@ -18,6 +18,7 @@ public class SkillButton : Button
 	private Vector2 centerPosition;
 	private Vector2 rightPosition;
 	private Vector2 currentPosition;
+	private Vector2 currentScale;
 	private Vector2 touchPosition;
 	private Vector2 scaleFront;
 
@@ -65,7 +66,7 @@ public class SkillButton : Button
 			}
 
 			// The button becoming active slides to the centre and grows from scale one to
-			// scaleFront. Every other button slides out and shrinks back to one.
+			// scaleFront. Every other button slides out and shrinks from its scale back to one.
 			if (onActive)
 			{
 				thisObj.Location = centerPosition * (swipeTimer / swipeDuration) + currentPosition * (1 - swipeTimer / swipeDuration);
@@ -74,7 +75,7 @@ public class SkillButton : Button
 			else
 			{
 				thisObj.Location = leftPosition * (swipeTimer / swipeDuration) + currentPosition * (1 - swipeTimer / swipeDuration);
-				thisObj.Scale = Vector2.one * (swipeTimer/swipeDuration) + scaleFront * (1 - swipeTimer/swipeDuration);	
+				thisObj.Scale = Vector2.one * (swipeTimer/swipeDuration) + currentScale * (1 - swipeTimer/swipeDuration);	
 			}
 		}
 		else if (moveRight)
@@ -94,7 +95,7 @@ public class SkillButton : Button
 			else
 			{
 				thisObj.Location = rightPosition * (swipeTimer / swipeDuration) + currentPosition * (1 - swipeTimer / swipeDuration);
-				thisObj.Scale = Vector2.one * (swipeTimer/swipeDuration) + scaleFront * (1 - swipeTimer/swipeDuration);
+				thisObj.Scale = Vector2.one * (swipeTimer/swipeDuration) + currentScale * (1 - swipeTimer/swipeDuration);
 			}
 		}
 	}
@@ -106,6 +107,7 @@ public class SkillButton : Button
 	public void Move(bool toLeft, bool toActive)
 	{
 		currentPosition = thisObj.Location;
+		currentScale = thisObj.Scale;
 		if(toLeft)
 		{
 			moveLeft = true;

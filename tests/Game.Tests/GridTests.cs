@@ -40,7 +40,9 @@ public class GridTests
 		Assert.True(clips.IsPlaying("heavy1"));
 
 		// Skill carousel (right-aligned, centre slot 150 units from the right edge): swipe right brings DashBtn in.
-		Play.Do("wait 0.8", "touch 2 1111 135 began", "touch 2 1180 135 moved", "touch 2 1180 135 ended", "wait 0.5");
+		Play.Do("wait 0.8", "touch 2 1111 135 began", "touch 2 1180 135 moved", "run 1");
+		Assert.Equal(Vector2.one, C<GUIQuadObj>("Skill1").Scale);	// the side button wrapping round keeps its size
+		Play.Do("touch 2 1180 135 ended", "wait 0.5");
 		Assert.Equal(new Vector2(150f, 120f), C<GUIQuadObj>("Skill2").Location);
 		Tap(1111f, 135f);
 		Assert.True(anim.isDashing);
