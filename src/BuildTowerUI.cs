@@ -58,7 +58,7 @@ public class BuildTowerUI : MonoBehaviour {
 	/// </summary>
 	public static void HideMe(Transform targetmaybe)
 	{
-		if(buildTowerUI.target != targetmaybe)
+		if(buildTowerUI == null || buildTowerUI.target != targetmaybe)
 		{
 			return;
 		}
