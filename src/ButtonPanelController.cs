@@ -282,6 +282,10 @@ public class ButtonPanelController : MonoBehaviour {
 
 		deltaButton = Mathf.Clamp(deltaButton , -maxDelta ,maxDelta);
 
+        // Keeps only the part of the scroll that did not make a full step, so the next frame does
+        // not count it again.
+        currScroll = currScroll % scrollThreshold;
+
 		// Determine which is the main button
 		if(prevChosen == chosenBut )
 		{
@@ -291,10 +295,6 @@ public class ButtonPanelController : MonoBehaviour {
 		// SetSlowMo
         if (PlayerController.GetCurrAct() != null)
             SetSlowMo(true);
-
-        // Keeps only the part of the scroll that did not make a full step, so the next frame does
-        // not count it again.
-        currScroll = currScroll % scrollThreshold;
 		while(chosenBut < 0)
 		{
 			chosenBut+=buttonNum;
@@ -426,9 +426,8 @@ public class ButtonPanelController : MonoBehaviour {
 		// if SlowMo and proceeding to disable
 		if(isSlowMo)
 		{
-			// The slow-motion timeout uses fixedDeltaTime per frame, not real elapsed time, so how
-			// long it lasts depends on frame rate.
-			timeScaleTimer -= Time.fixedDeltaTime;
+			// The slow-motion timeout counts real seconds, whatever the frame rate and time scale.
+			timeScaleTimer -= Time.unscaledDeltaTime;
 			if(timeScaleTimer < 0)
 			{
 				SetSlowMo(false);
