@@ -77,6 +77,14 @@ public class MyCustomObjectToI2 : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		LocalizationManager.OnLocalizeEvent -= ChangeString;
+		LocalizationManager.OnLocalizeEvent -= ChangeUITextureImage;
+		LocalizationManager.OnLocalizeEvent -= ChangeUIButtonImages;
+		LocalizationManager.OnLocalizeEvent -= ChangeImageSprite;
+	}
+
 	private void ChangeString()
 	{
 		if (!CheckTerm())

@@ -91,6 +91,11 @@ public class QuestWindowController : MonoBehaviour {
         unlocked = PlayerMetaData.GetLevelIdx(townNum);
     }
 
+    void OnDestroy()
+    {
+        SaveManager.OnLoadCompleted -= SaveLoadFinishEvent;
+    }
+
     // Update is called once per frame
     void Update()
     {
