@@ -48,6 +48,7 @@ public class GoogleService : MonoBehaviour {
 		lightCounter = 0;
 		buildTower = false;
 		hackSlash = false;
+		lightTower = lightTower2 = natureTower = natureTower2 = waterTower = false;
 	}
 
 	public void showAhievementUI() {
