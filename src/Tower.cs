@@ -44,7 +44,7 @@ public class Tower : MonoBehaviour
                 Vector3 adjust = transform.position;
                 adjust.y += 0.2f;
                 // Raised slightly so the shot leaves above the tower's base.
-                GameObject shot = (GameObject)Instantiate(projectileParticle, adjust, Quaternion.Euler(target.transform.position - transform.position));
+                GameObject shot = (GameObject)Instantiate(projectileParticle, adjust, Quaternion.LookRotation(target.transform.position - transform.position));
                 projectileTarget.Add(shot, target.transform.position);
                 projectileList.Add(shot);
 
