@@ -282,6 +282,10 @@ public class ButtonPanelController : MonoBehaviour {
 
 		deltaButton = Mathf.Clamp(deltaButton , -maxDelta ,maxDelta);
 
+        // Keeps only the part of the scroll that did not make a full step, so the next frame does
+        // not count it again.
+        currScroll = currScroll % scrollThreshold;
+
 		// Determine which is the main button
 		if(prevChosen == chosenBut )
 		{
@@ -291,10 +295,6 @@ public class ButtonPanelController : MonoBehaviour {
 		// SetSlowMo
         if (PlayerController.GetCurrAct() != null)
             SetSlowMo(true);
-
-        // Keeps only the part of the scroll that did not make a full step, so the next frame does
-        // not count it again.
-        currScroll = currScroll % scrollThreshold;
 		while(chosenBut < 0)
 		{
 			chosenBut+=buttonNum;
@@ -426,9 +426,8 @@ public class ButtonPanelController : MonoBehaviour {
 		// if SlowMo and proceeding to disable
 		if(isSlowMo)
 		{
-			// The slow-motion timeout uses fixedDeltaTime per frame, not real elapsed time, so how
-			// long it lasts depends on frame rate.
-			timeScaleTimer -= Time.fixedDeltaTime;
+			// The slow-motion timeout counts real seconds, whatever the frame rate and time scale.
+			timeScaleTimer -= Time.unscaledDeltaTime;
 			if(timeScaleTimer < 0)
 			{
 				SetSlowMo(false);
@@ -468,12 +467,12 @@ public class ButtonPanelController : MonoBehaviour {
 		}
 		else
 		{
-			// Lerp only reaches exactly 1 once its factor reaches 1, which needs a large frame
-			// time; until then easing stays on.
+			// Snaps to 1 when within 0.001, since Lerp stalls a float step short of it.
 			Time.timeScale = Mathf.Lerp(Time.timeScale , 1 , Time.unscaledDeltaTime *  slowmoEaseOut);
-			if(Time.timeScale == 1)
+			if(Time.timeScale == 1 || Mathf.Abs(Time.timeScale - 1) < 0.001f)
 			{
 				easing = false;
+				Time.timeScale = 1;
 				GameCamera.SetMotionBlurLow();
 				GameCamera.SetColorEffectBlend(0);
 			}

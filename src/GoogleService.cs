@@ -48,6 +48,7 @@ public class GoogleService : MonoBehaviour {
 		lightCounter = 0;
 		buildTower = false;
 		hackSlash = false;
+		lightTower = lightTower2 = natureTower = natureTower2 = waterTower = false;
 	}
 
 	public void showAhievementUI() {
@@ -87,8 +88,7 @@ public class GoogleService : MonoBehaviour {
 
 	public void Achievement02Incre()
 	{
-		// Increments the first achievement ID, despite the method's name.
-		PlayGamesPlatform.Instance.IncrementAchievement (AchivementId, 1, (bool success) => {
+		PlayGamesPlatform.Instance.IncrementAchievement (AchivementId2, 1, (bool success) => {
 			return;
 		});
 	}
