@@ -469,7 +469,7 @@ public class ButtonPanelController : MonoBehaviour {
 		{
 			// Snaps to 1 when within 0.001, since Lerp stalls a float step short of it.
 			Time.timeScale = Mathf.Lerp(Time.timeScale , 1 , Time.unscaledDeltaTime *  slowmoEaseOut);
-			if(Time.timeScale == 1 || Mathf.Abs(Time.timeScale - 1) < 0.001f)
+			if(Mathf.Abs(Time.timeScale - 1) < 0.001f)
 			{
 				easing = false;
 				Time.timeScale = 1;
