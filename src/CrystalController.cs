@@ -78,15 +78,15 @@ public class CrystalController : MonoBehaviour {
 
         if(win) {
             if(crystalController.crystalType == CRYSTALTYPE.NORMAL) {
-                return 20f*GetNormalModeRange();
+                return GlobalConst.winCrystalMod*GetNormalModeRange();
             } else if(crystalController.crystalType == CRYSTALTYPE.EXITMODE) {
-                return 20f*GetExitModeRange();
+                return GlobalConst.winCrystalExitMod*GetExitModeRange();
             }
         } else {
             if (crystalController.crystalType == CRYSTALTYPE.NORMAL) {
-                return 0.2f;
+                return GlobalConst.loseCrystalMod;
             } else if (crystalController.crystalType == CRYSTALTYPE.EXITMODE) {
-                return 0.2f;
+                return GlobalConst.loseCrystalExitMod;
             }
         }
 
