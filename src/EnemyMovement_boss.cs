@@ -103,12 +103,12 @@ public class EnemyMovement_boss : EnemyMovement {
 					transform.position +=  movement;
 				} else {
 					// Height is cut off so the boss turns only around the vertical axis.
-					Vector3 flatternPosition = transform.position;
-					flatternPosition.y = 0.0f;
-					Vector3 flatternTarget = target;
-					flatternTarget.y = 0.0f;
+					Vector3 flatPosition = transform.position;
+					flatPosition.y = 0.0f;
+					Vector3 flatTarget = target;
+					flatTarget.y = 0.0f;
 					
-					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(flatternTarget - flatternPosition, Vector3.up), Time.deltaTime * rotateSpeed);
+					transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(flatTarget - flatPosition, Vector3.up), Time.deltaTime * rotateSpeed);
 					
 					if (animate.currHitChainIdx == -1) { 
 						animate.currHitChainIdx = 0;
