@@ -90,7 +90,7 @@ public class Enemy : MonoBehaviour
         i = 0;
         while (i < projectiles.Count)
         {
-            GameObject target = null;
+            GameObject hitFx = null;
             GameObject obj = projectiles[i];
             // Null projectiles are skipped rather than removed, so they stay in the list.
             if (MyPlayer.player == null || obj == null) // mess-up-proofing
@@ -105,16 +105,16 @@ public class Enemy : MonoBehaviour
                 // Projectile landed
 
                 if (animate.hitParticle != null)
-                    target = Instantiate(
+                    hitFx = Instantiate(
                         animate.hitParticle,
                         obj.transform.position,
                         transform.rotation
                     ) as GameObject;
 
                 // Add hit particle to destroy check list
-                if (target != null)
+                if (hitFx != null)
                 {
-                    var particleComponent = target.GetComponent(typeof(ParticleSystem));
+                    var particleComponent = hitFx.GetComponent(typeof(ParticleSystem));
                     if (particleComponent != null)
                         toDestroy.Add((ParticleSystem)particleComponent);
                 }

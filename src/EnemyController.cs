@@ -401,11 +401,11 @@ public class EnemyController : CreatureController
         // Rotate towards player
         if (animController.IsCanMove())
         {
-            Vector3 dirToPlayer = target.GetCenterPos() - transform.position;
-            dirToPlayer.y = 0.0f;
+            Vector3 dirToTarget = target.GetCenterPos() - transform.position;
+            dirToTarget.y = 0.0f;
 
             float maxRotation = rotateSpeed * Time.deltaTime;
-            Vector3 newForward = Vector3.RotateTowards(transform.forward, dirToPlayer, maxRotation, 0.0f);
+            Vector3 newForward = Vector3.RotateTowards(transform.forward, dirToTarget, maxRotation, 0.0f);
 
             Debug.DrawRay(transform.position, newForward, Color.red);
             transform.rotation = Quaternion.LookRotation(newForward);
