@@ -141,10 +141,9 @@ public class CrystalController : MonoBehaviour {
     // Use this for initialization
     void Start () {
         if(crystalType == CRYSTALTYPE.EXITMODE) {
-            LivingObjectController lOC = loController;
-            if(lOC != null) {
+            if(loController != null) {
                 // In exit mode the crystal cannot be damaged; enemies reaching it count instead.
-                lOC.SetInvulnerable(true);
+                loController.SetInvulnerable(true);
             }
 
             exitModeMobIds = new List<int>();
