@@ -101,7 +101,7 @@ public class Tower : MonoBehaviour
         //Control projectile
         GameObject bullet;
         GameObject particle = null;
-        Component partcleSystem;
+        Component hitParticleSystem;
         Vector3 targetPos;
         i = 0;
         while (i < projectileList.Count)
@@ -127,10 +127,10 @@ public class Tower : MonoBehaviour
                 }
                 if (particle != null)
                 {
-                    partcleSystem = particle.GetComponent(typeof(ParticleSystem));
-                    if (partcleSystem != null)
+                    hitParticleSystem = particle.GetComponent(typeof(ParticleSystem));
+                    if (hitParticleSystem != null)
                     {
-                        toDestroy.Add(partcleSystem as ParticleSystem);
+                        toDestroy.Add(hitParticleSystem as ParticleSystem);
                     }
                 }
                 // Removal shifts the list, so the index is left unchanged.
@@ -166,9 +166,9 @@ public class Tower : MonoBehaviour
         return false;
     }
 
-    public bool InRange(Vector3 postion)
+    public bool InRange(Vector3 position)
     {
-        if (Vector3.Distance(transform.position, postion) <= attackArea.radius)
+        if (Vector3.Distance(transform.position, position) <= attackArea.radius)
         {
             return true;
         }
