@@ -238,13 +238,13 @@ public class PlayerController : CreatureController {
 	/// </summary>
 	protected void GenerateActionDict(){
 		MyAction[] actions = SkillProgression.GetActions();
-		Dictionary<string, MyAction> someDictionary = new Dictionary<string, MyAction>();
+		Dictionary<string, MyAction> actionDict = new Dictionary<string, MyAction>();
 		foreach(MyAction ma in actions){
-			if(!someDictionary.ContainsKey(ma.actionId)){
-				someDictionary.Add(ma.actionId, ma);
+			if(!actionDict.ContainsKey(ma.actionId)){
+				actionDict.Add(ma.actionId, ma);
 			}
 		}
-		animController.SetActionDict(someDictionary);
+		animController.SetActionDict(actionDict);
 	}
 	/// <summary>
 	/// Each call counts one dash; once past a threshold the achievement is reported again on every
