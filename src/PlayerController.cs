@@ -95,7 +95,6 @@ public class PlayerController : CreatureController {
 	/// to LivingObjectController.AddMp.
 	/// </summary>
 	public bool AddMp(int val){
-		int maxMp = loController.GetMaxMp();
 		if(loController.GetCurrentMp() >= loController.GetMaxMp())
 			return false;
 		loController.AddMp(val);
@@ -105,7 +104,6 @@ public class PlayerController : CreatureController {
 	/// Same rule as AddMp: refused only when already at full HP.
 	/// </summary>
 	public bool AddHealth(int val){
-		int maxHp = loController.GetMaxHp();
 		if(loController.GetCurrentHp() >= loController.GetMaxHp())
 			return false;
 		loController.AddHp(val);
