@@ -65,7 +65,7 @@ public class TowerData : MonoBehaviour {
 				}
 				if(item.sellValue == 0)
 				{
-					item.sellValue = Mathf.CeilToInt(item.cost * 0.5f);
+					item.sellValue = Mathf.CeilToInt(item.cost * GlobalConst.sellTowerRatio);
 				}
 				
 				return item;
