@@ -96,9 +96,9 @@ public class LevelArranger : BaseDOController {
 		GUILayout.EndHorizontal();
 		
 		// Draws townNum towns, which TownNumUpdate keeps equal to townList.Count.
-		for(int iii = 0; iii < townNum; iii++)
+		for(int i = 0; i < townNum; i++)
 		{
-			TownClass tc = townList[iii];
+			TownClass tc = townList[i];
 			
 			GUILayout.BeginHorizontal();
 			
@@ -138,9 +138,9 @@ public class LevelArranger : BaseDOController {
 			
 			if(tc.toggleShow)
 			{
-				for(int ll = 0; ll < tc.levelList.Count; ll++)
+				for(int j = 0; j < tc.levelList.Count; j++)
 				{
-					LevelProgression.Level levelToShow = tc.levelList[ll];
+					LevelProgression.Level levelToShow = tc.levelList[j];
 					
 					
 					GUILayout.BeginHorizontal();
@@ -198,20 +198,20 @@ public class LevelArranger : BaseDOController {
 		{
 			townList = new List<TownClass>();
 			//Update all 
-			for(int iii = 0; iii < townNum; iii++)
+			for(int i = 0; i < townNum; i++)
 			{
 				townList.Add(new TownClass());
-				LevelNumUpdate(townList[iii], 1);
+				LevelNumUpdate(townList[i], 1);
 			}
 		}
 		
 		if(townNum > townList.Count)
 		{
 			//Increment
-			for(int iii = townList.Count; iii < townNum; iii++)
+			for(int i = townList.Count; i < townNum; i++)
 			{
 				townList.Add(new TownClass());
-				LevelNumUpdate(townList[iii], 1);
+				LevelNumUpdate(townList[i], 1);
 			}
 		}
 		else if(townNum < townList.Count)
@@ -247,7 +247,7 @@ public class LevelArranger : BaseDOController {
 		
 		if(newNum > tc.levelList.Count)
 		{
-			for(int iii = tc.levelList.Count; iii < newNum; iii++)
+			for(int i = tc.levelList.Count; i < newNum; i++)
 			{
 				tc.levelList.Add(new LevelProgression.Level());
 			}
@@ -264,9 +264,9 @@ public class LevelArranger : BaseDOController {
 		messages = "Checking Scenes: ";
 		string scenesNotFound = string.Empty;
 		
-		for(int ttt = 0; ttt < townNum; ttt++)
+		for(int i = 0; i < townNum; i++)
 		{
-			TownClass tc = townList[ttt];
+			TownClass tc = townList[i];
 			// An empty intro or post-level scene is allowed and skipped, but the town and level
 			// scene names are always checked.
 			if(!Application.CanStreamedLevelBeLoaded(tc.scene))
@@ -278,9 +278,9 @@ public class LevelArranger : BaseDOController {
 				scenesNotFound = scenesNotFound + tc.sceneIntro + " ";
 			}
 			
-			for(int lll = 0; lll < tc.levelList.Count; lll++)
+			for(int j = 0; j < tc.levelList.Count; j++)
 			{
-				LevelProgression.Level lv = tc.levelList[lll];
+				LevelProgression.Level lv = tc.levelList[j];
 				if(!Application.CanStreamedLevelBeLoaded(lv.levelScene))
 				{
 					scenesNotFound = scenesNotFound + lv.levelScene + " ";
@@ -320,14 +320,14 @@ public class LevelArranger : BaseDOController {
 		townList.Clear();
 		
 		TownClass tc;
-		for(int iii = 0; iii < lp.towns.Length; iii++)
+		for(int i = 0; i < lp.towns.Length; i++)
 		{
 			tc = new TownClass();
 			// The levels list holds the same Level objects as lp, so text edits change those
 			// objects directly.
-			tc.levelList.AddRange(lp.towns[iii].levels);
-			tc.scene = lp.towns[iii].townScene;
-			tc.sceneIntro = lp.towns[iii].townIntro;
+			tc.levelList.AddRange(lp.towns[i].levels);
+			tc.scene = lp.towns[i].townScene;
+			tc.sceneIntro = lp.towns[i].townIntro;
 			townList.Add(tc);
 		}
 		
@@ -346,12 +346,12 @@ public class LevelArranger : BaseDOController {
 		//Clean up lp
 		lp = new LevelProgression();
 		lp.towns = new LevelProgression.Town[townList.Count];
-		for(int iii = 0; iii < townList.Count; iii++)
+		for(int i = 0; i < townList.Count; i++)
 		{
-			lp.towns[iii] = new LevelProgression.Town();
-			lp.towns[iii].townScene = townList[iii].scene;
-			lp.towns[iii].townIntro = townList[iii].sceneIntro;
-			lp.towns[iii].levels = townList[iii].levelList.ToArray();
+			lp.towns[i] = new LevelProgression.Town();
+			lp.towns[i].townScene = townList[i].scene;
+			lp.towns[i].townIntro = townList[i].sceneIntro;
+			lp.towns[i].levels = townList[i].levelList.ToArray();
 		}
 		
 		XmlManager.SaveInstanceAsXml("LevelProgression.xml", typeof(LevelProgression), lp);
