@@ -156,9 +156,9 @@ public class ButtonPanelController : MonoBehaviour {
             gesture.StateChanged += OnFlick;
 		}
 
-		PanGesture releaseGesture = GetComponent<PanGesture>();
+		PanGesture panGesture = GetComponent<PanGesture>();
 
-        releaseGesture.StateChanged += OnPan;
+        panGesture.StateChanged += OnPan;
 
 		if(buttons != null)
 		{
@@ -311,7 +311,7 @@ public class ButtonPanelController : MonoBehaviour {
 		// Puts the chosen button in the middle slot and wraps the others round; with 5 buttons and
 		// chosenBut 1, button 1 goes to slot 2 and button 4 to slot 0.
 		int mid = (int)(buttonNum * 0.5f );
-		float total =  circleWidth / (buttonNum - 1);
+		float slotSpacing =  circleWidth / (buttonNum - 1);
 
 		for(int i = 0 ; i < buttonNum ; i++)
 		{
@@ -327,9 +327,9 @@ public class ButtonPanelController : MonoBehaviour {
 				resDiff-=buttonNum;
 			}
 
-			// Slots are spaced evenly across the original width; total is the gap between two
+			// Slots are spaced evenly across the original width; slotSpacing is the gap between two
 			// slots.
-			targetPos[i].x = startPosX + (resDiff) * total;
+			targetPos[i].x = startPosX + (resDiff) * slotSpacing;
 
 			if( i == chosenBut)
 			{
@@ -354,7 +354,7 @@ public class ButtonPanelController : MonoBehaviour {
 		}
 
 		// Assuming that timeToMove is 0.2 , we want to arrange speed such that at base speed (t=1) it travels this much
-		scaleSpeed = (0.2f / (total / btnMoveSpeed)) * 1.732f;
+		scaleSpeed = (0.2f / (slotSpacing / btnMoveSpeed)) * 1.732f;
 		timeScaleTimer = timeScaleTimerMax;
 	}
 
