@@ -87,13 +87,11 @@ public class EndlessMainMenu : MonoBehaviour {
         // first.
         string payload = string.Format("Woohoo! I survived {0:D}:{1:D2} minutes in Trinity World Lite and scored {2:N}! Try it out on the Apple Playstore today!", currTime / 60, currTime % 60, currScore);
 
-        string prompt = payload;
-        
         FB.Feed(
 			string.Empty,
 			linkUrl,
 			linkName,
-			prompt,
+			payload,
 			string.Empty,
 			pictureUrl,
 			string.Empty,

@@ -125,13 +125,11 @@ public class GoogleCloudSystem
 
 	private byte[] ToBytes () {
 		// The round trip uses UTF-8 in both directions; the two methods must stay matched.
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes (saveString);
-		return bytes;
+		return System.Text.Encoding.UTF8.GetBytes (saveString);
 	}
 
 	private string FromBytes (byte[] bytes) {
-		string retrievedSaveString = System.Text.Encoding.UTF8.GetString (bytes);
-		return retrievedSaveString;
+		return System.Text.Encoding.UTF8.GetString (bytes);
 	}
 
 	/// <summary>
