@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Plays the ending video, then after Timer seconds reports the ending achievement and loads the
@@ -27,9 +26,9 @@ public class EndingScene : MonoBehaviour {
 	public void returnHome()
 	{
 		// The result is ignored; the scene loads whether or not the report succeeds.
-		Social.ReportProgress("ACHIEVEMENT_ID_ENDING", (double)100, (Action<bool>)((bool success) => {
+		Social.ReportProgress("ACHIEVEMENT_ID_ENDING", (double)100, (bool success) => {
 				return;
-			}));
+			});
 		Application.LoadLevel("Title");
 	}
 }
