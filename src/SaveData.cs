@@ -106,14 +106,14 @@ public class CustomIntegerDictionary {
 	/// <summary>
 	/// Unlike Get(key), a missing key is added with the default, so reading changes the contents.
 	/// </summary>
-	public int Get(string key, int defaulValue){
+	public int Get(string key, int defaultValue){
 		foreach(CustomIntegerPair pair in customPairs){
 			if(pair.key == key){
 				return pair.value;
 			}
 		}
-		Add(customPairs.ToList<CustomIntegerPair>(), new CustomIntegerPair{key = key, value=defaulValue});
-		return defaulValue;
+		Add(customPairs.ToList<CustomIntegerPair>(), new CustomIntegerPair{key = key, value=defaultValue});
+		return defaultValue;
 	}
 	public bool Delete(string key){
 		List<CustomIntegerPair> currentList = customPairs.ToList<CustomIntegerPair>();
@@ -201,14 +201,14 @@ public class CustomDictionary<T> {
 	/// <summary>
 	/// A missing key is added with the default, as in the integer version.
 	/// </summary>
-	public T Get(string key, T defaulValue){
+	public T Get(string key, T defaultValue){
 		foreach(CustomPair<T> pair in customPairs){
 			if(pair.key == key){
 				return pair.value;
 			}
 		}
-		Add(customPairs.ToList<CustomPair<T>>(), new CustomPair<T>{key = key, value=defaulValue});
-		return defaulValue;
+		Add(customPairs.ToList<CustomPair<T>>(), new CustomPair<T>{key = key, value=defaultValue});
+		return defaultValue;
 	}
 	public bool Delete(string key){
 		List<CustomPair<T>> currentList = customPairs.ToList<CustomPair<T>>();
