@@ -170,12 +170,12 @@ public class MyCustomObjectToI2 : MonoBehaviour
 		var btn = (UIButton)obj;
 
 		// term2 names the hover and pressed sprites, and term names the normal and disabled ones.
-		var color1 = LocalizationManager.GetTermTranslation(term2);
-		var color2 = LocalizationManager.GetTermTranslation(term);
-		btn.hoverSprite = color1;
-		btn.pressedSprite = color1;
-		btn.disabledSprite = color2;
-		btn.normalSprite = color2;
+		var hoverSprite = LocalizationManager.GetTermTranslation(term2);
+		var normalSprite = LocalizationManager.GetTermTranslation(term);
+		btn.hoverSprite = hoverSprite;
+		btn.pressedSprite = hoverSprite;
+		btn.disabledSprite = normalSprite;
+		btn.normalSprite = normalSprite;
 	}
 
 	private void ChangeImageSprite()

@@ -123,20 +123,20 @@ public class SkillProgression
 			skillLvl = SaveManager.instance.saveData.skillProgressionSave.playerPrefPrepend.Get(playerPrefPrepend+sklId, 0);
 		}
 		
-		Skill skillVal;
-		if(!skillDict.TryGetValue(sklId, out skillVal))
+		Skill sklDef;
+		if(!skillDict.TryGetValue(sklId, out sklDef))
 		{
 			Debug.LogError("Invalid Skill "+sklId);
 			return val;
 		}
 		
-		if(skillLvl >= skillVal.skillValues.Length)
+		if(skillLvl >= sklDef.skillValues.Length)
 		{
-			Debug.LogError("Skill level more than max "+sklId+"curr/max"+skillLvl+" / "+skillVal.skillValues.Length);
-			skillLvl = skillVal.skillValues.Length-1;
+			Debug.LogError("Skill level more than max "+sklId+"curr/max"+skillLvl+" / "+sklDef.skillValues.Length);
+			skillLvl = sklDef.skillValues.Length-1;
 		}
 		
-		if(float.TryParse(skillVal.skillValues[skillLvl], out val))
+		if(float.TryParse(sklDef.skillValues[skillLvl], out val))
 		{
 			Debug.Log(sklId+" "+skillLvl+" "+val);
 			return val;

@@ -51,9 +51,9 @@ public class SkillWindowController : MonoBehaviour {
         // Hides the previous skill's objects before showing another.
         if (currDisplays != null)
         {
-            foreach (GameObject skill in currDisplays)
+            foreach (GameObject displayGO in currDisplays)
             {
-                skill.SetActive(false);
+                displayGO.SetActive(false);
             }
         }
 
@@ -79,9 +79,9 @@ public class SkillWindowController : MonoBehaviour {
 
         currDisplays = chosen.skillInfo[idx].displayGOByLevel;
 
-        foreach (GameObject skill in currDisplays)
+        foreach (GameObject displayGO in currDisplays)
         {
-            skill.SetActive(true);
+            displayGO.SetActive(true);
         }
 
         // current skill is likely for highlit button display
