@@ -56,9 +56,9 @@ public class BuildTowerUI : MonoBehaviour {
 	/// Hides the menu only if it belongs to the stand asking, so one stand leaving range does not
 	/// close another stand's menu.
 	/// </summary>
-	public static void HideMe(Transform targetmaybe)
+	public static void HideMe(Transform target)
 	{
-		if(buildTowerUI == null || buildTowerUI.target != targetmaybe)
+		if(buildTowerUI == null || buildTowerUI.target != target)
 		{
 			return;
 		}
