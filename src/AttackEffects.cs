@@ -230,35 +230,35 @@ public class BaseEffect : MonoBehaviour {
 		BaseEffect be = null;
 
 		switch (effect.effect ) {
-		case AtkEffects.EFFECT.ATKDOWN:	// << DONE
+		case AtkEffects.EFFECT.ATKDOWN:
 			be = go.AddComponent<EffectAtkBreak>(); break;
-		case AtkEffects.EFFECT.BURN:	// << DONE
+		case AtkEffects.EFFECT.BURN:
 			be = go.AddComponent<EffectBurn>(); break;
-		case AtkEffects.EFFECT.BLEED:	// << DONE
+		case AtkEffects.EFFECT.BLEED:
 			be = go.AddComponent<EffectBleed>(); break;
-		case AtkEffects.EFFECT.POISON:	// << DONE
+		case AtkEffects.EFFECT.POISON:
 			be = go.AddComponent<EffectPoison>(); break;
-		case AtkEffects.EFFECT.STUN:	// << DONE
+		case AtkEffects.EFFECT.STUN:
 			be = go.AddComponent<EffectStun>(); break;
-		case AtkEffects.EFFECT.KNOCKBACK:	// << DONE
+		case AtkEffects.EFFECT.KNOCKBACK:
 			be = go.AddComponent<EffectKnockBack>(); break;
-		case AtkEffects.EFFECT.FREEZE: 	// << DONE
+		case AtkEffects.EFFECT.FREEZE:
 			be = go.AddComponent<EffectFreeze>(); break;
-		case AtkEffects.EFFECT.SLOW: 	// << DONE
+		case AtkEffects.EFFECT.SLOW:
 			be = go.AddComponent<EffectSlow>(); break;
-		case AtkEffects.EFFECT.VULNERABLE: 	// << DONE
+		case AtkEffects.EFFECT.VULNERABLE:
 			be = go.AddComponent<EffectVulnerable>(); break;
-		case AtkEffects.EFFECT.WEAKENLIFE: 	// << DONE
+		case AtkEffects.EFFECT.WEAKENLIFE:
 			be = go.AddComponent<EffectWeakenLife>(); break;
 		case AtkEffects.EFFECT.ATKUP:  // buffs
 			be = go.AddComponent<EffectAtkUp>(); break;
-		case AtkEffects.EFFECT.HEAL:	// << DONE
+		case AtkEffects.EFFECT.HEAL:
 			be = go.AddComponent<EffectHeal>(); break;
-		case AtkEffects.EFFECT.REGEN: // << DONE
+		case AtkEffects.EFFECT.REGEN:
 			be = go.AddComponent<EffectRegen>(); break;
-		case AtkEffects.EFFECT.SPEEDUP:  // << DONE
+		case AtkEffects.EFFECT.SPEEDUP:
 			be = go.AddComponent<EffectSpeedUp>(); break;
-		case AtkEffects.EFFECT.VANISH: 	// << DONE
+		case AtkEffects.EFFECT.VANISH:
 			be = go.AddComponent<EffectVanish>(); break;
 
 		default:
