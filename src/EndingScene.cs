@@ -26,7 +26,7 @@ public class EndingScene : MonoBehaviour {
 	public void returnHome()
 	{
 		// The result is ignored; the scene loads whether or not the report succeeds.
-		Social.ReportProgress("ACHIEVEMENT_ID_ENDING", (double)100, (bool success) => {
+		Social.ReportProgress("ACHIEVEMENT_ID_ENDING", 100, (bool success) => {
 				return;
 			});
 		Application.LoadLevel("Title");

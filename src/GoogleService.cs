@@ -67,21 +67,21 @@ public class GoogleService : MonoBehaviour {
 
 	public void Achievement01() {
 		Debug.Log(string.Format("Achievement {0} unlocked.", AchivementId));
-		Social.ReportProgress (AchivementId, (double)100, (bool success) => {
+		Social.ReportProgress (AchivementId, 100, (bool success) => {
 			return;
 		});
 	}
 
 	public void Achievement02() {
 		Debug.Log(string.Format("Achievement {0} unlocked.", AchivementId2));
-		Social.ReportProgress (AchivementId2, (double)100, (bool success) => {
+		Social.ReportProgress (AchivementId2, 100, (bool success) => {
 			return;
 		});
 	}
 
 	public void Achievement03() {
 		Debug.Log(string.Format("Achievement {0} unlocked.", AchivementId3));
-		Social.ReportProgress (AchivementId3, (double)100, (bool success) => {
+		Social.ReportProgress (AchivementId3, 100, (bool success) => {
 			return;
 		});
 	}
@@ -145,18 +145,18 @@ public class GoogleService : MonoBehaviour {
 		// the 20 one.
 		if(playerObject.hp <= 20)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_HP_20", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_HP_20", 100, (bool success) => {
 				return;
 			});
 
 			if(playerObject.hp <= 10)
 			{
-				Social.ReportProgress ("ACHIEVEMENT_ID_HP_10", (double)100, (bool success) => {
+				Social.ReportProgress ("ACHIEVEMENT_ID_HP_10", 100, (bool success) => {
 					return;
 				});
 
 				if(playerObject.hp == 1)
-					Social.ReportProgress ("ACHIEVEMENT_ID_HP_1", (double)100, (bool success) => {
+					Social.ReportProgress ("ACHIEVEMENT_ID_HP_1", 100, (bool success) => {
 						return;
 					});
 			}
@@ -169,19 +169,19 @@ public class GoogleService : MonoBehaviour {
 		// checked.
 		if (!buildTower)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_NO_TOWER", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_NO_TOWER", 100, (bool success) => {
 				return;
 			});	
 		}
 		else if(!hackSlash)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_NO_ATTACK", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_NO_ATTACK", 100, (bool success) => {
 				return;
 			});	
 		}
 		if(lightTower == true && lightTower2 == true && natureTower == true && natureTower2 == true && waterTower == true && waterTower2 == true)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_ALL_TOWERS", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_ALL_TOWERS", 100, (bool success) => {
 				return;
 			});	
 		}
@@ -224,7 +224,7 @@ public class GoogleService : MonoBehaviour {
 		// Once the count reaches 30, every later build reports the achievement again.
 		if(natureCounter >= 30)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_NATURE_30", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_NATURE_30", 100, (bool success) => {
 				return;
 			});	
 		}
@@ -236,7 +236,7 @@ public class GoogleService : MonoBehaviour {
 		waterCounter++;
 		if(waterCounter >= 30)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_WATER_30", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_WATER_30", 100, (bool success) => {
 				return;
 			});	
 		}
@@ -248,7 +248,7 @@ public class GoogleService : MonoBehaviour {
 		lightCounter++;
 		if(lightCounter >= 30)
 		{
-			Social.ReportProgress ("ACHIEVEMENT_ID_LIGHT_30", (double)100, (bool success) => {
+			Social.ReportProgress ("ACHIEVEMENT_ID_LIGHT_30", 100, (bool success) => {
 				return;
 			});	
 		}
